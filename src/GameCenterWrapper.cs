@@ -1,0 +1,235 @@
+using UnityEngine;
+using System.Xml.Serialization;
+using System.Collections.Generic;
+using System.Xml;
+using System.Text;
+using System.IO;
+using System;
+
+/// <summary>
+/// Used by checkGCLogged to call back once login is done.
+/// </summary>
+public delegate void Callback();
+
+/// <summary>
+/// Leaderboard and achievement calls that pass through only while BrateZoGameServices is
+/// authenticated.
+/// </summary>
+public class GameCenterWrapper : MonoBehaviour
+{
+	public static GameCenterWrapper instance;
+
+	Callback loginCallback = null;
+	private bool bannerEnabled = false;
+	
+	#region GCFriend
+	[Serializable]
+	public class GCFriend 
+	{ 
+		public string id; 
+		public string alias; 
+		public string avatarPath; 
+	}
+	#endregion
+
+	#region HighScore
+	[Serializable]
+	public class HighScore 
+	{ 
+		public string playerId; 
+		public string alias; 
+		public int score; 
+	}
+	#endregion
+	
+	private List<GCFriend> cachedFriends = null;
+	private string loadedHiscoresName = null;
+	private HighScore[] highScores = null;
+	private List<string> achievementsCompleted = new List<string>();
+
+	public bool isAvailableAndAuthenticated()
+	{
+		return BrateZoGameServices.isAuthenticated;
+	}
+
+	/// <summary>
+	/// Returns true and calls back at once when already logged in; otherwise keeps the callback,
+	/// starts login and returns false.
+	/// </summary>
+	public bool checkGCLogged(Callback callback)
+	{
+		bool logged = false;
+		// Each call clears any earlier pending callback, so only the newest one is kept.
+		loginCallback = null;
+		if (BrateZoGameServices.isAuthenticated)
+		{
+			logged = true;
+		}
+		else
+		{
+			loginCallback = callback;
+			BrateZoGameServices.singleton.Authenticate();
+		}
+		
+		if (callback != null && logged)
+		{
+			callback();
+		}
+		
+		
+		return logged;
+	}
+
+	public void reportScore(int score, string boardName)
+	{
+		if(isAvailableAndAuthenticated())
+		{
+			BrateZoGameServices.singleton.postScore(score, boardName);
+		}
+	}
+
+	private bool IsAchievementCompleted(string name)
+	{
+		return achievementsCompleted.Contains(name);
+	}
+	
+	public void reportAchievement(string name)
+	{
+		if (isAvailableAndAuthenticated() && !IsAchievementCompleted(name))
+		{
+			reportAchievement(name, 100);
+		}
+	}
+
+	/// <summary>
+	/// An achievement counts only at 100 percent or more; lower values are dropped. Completion is
+	/// kept in memory only, so it is lost on restart.
+	/// </summary>
+	public void reportAchievement(string name, float percent)
+	{		
+		if (isAvailableAndAuthenticated() && !IsAchievementCompleted(name) && percent >= 100)
+		{
+			achievementsCompleted.Add(name);
+		}	
+	}
+
+	public void showLeaderboards()
+	{
+		if (isAvailableAndAuthenticated()) 
+		{
+			BrateZoGameServices.singleton.displayLeaderboards();
+		}
+	}
+
+	public void showAchievements()
+	{
+		if (isAvailableAndAuthenticated()) 
+		{
+			BrateZoGameServices.singleton.displayAchievements();
+		}
+	}
+	
+	public void challengeFriends(int score, int context, string boardName, string message)
+	{
+	}
+
+	public void retrieveFriends()
+	{
+	}
+
+	public void ResetHiscores()
+	{
+	}
+	
+	public void retrieveScores()
+	{
+	}
+
+	public void getAchievements()
+	{
+	}
+
+	public void login()
+	{
+	}
+
+	public bool isAvailable()
+	{
+		return false;
+	}
+
+	/// <summary>
+	/// Reads an XML object stored in PlayerPrefs; returns null for a missing key, and deletes the
+	/// key and returns null when it cannot be read.
+	/// </summary>
+	public static object GetObject(string name, Type type)
+	{
+		string serialized = PlayerPrefs.GetString(name, string.Empty);
+		if (serialized == string.Empty)
+		{
+			return null;
+		}
+
+		try
+		{
+			XmlSerializer s = new XmlSerializer(type);
+			object o = null;
+			using (var stringReader = new StringReader(serialized))
+			{
+				XmlReaderSettings settings = new XmlReaderSettings();
+				// Without a resolver the reader does not fetch external entities or DTDs.
+				settings.XmlResolver = null;
+				using (XmlReader xmlReader = XmlReader.Create(stringReader, settings))
+				{
+					o = s.Deserialize(xmlReader);
+				}
+			}
+
+			return o;
+		}
+		catch
+		{
+			PlayerPrefs.DeleteKey(name);
+			return null;
+		}
+	}
+
+	/// <summary>
+	/// Stores an object as XML in PlayerPrefs; null or a failure deletes the key.
+	/// </summary>
+	public static void SetObject(string name, object value)
+	{
+		try
+		{
+			string d = string.Empty;
+			if (value != null)
+			{
+				XmlSerializer xs = new XmlSerializer(value.GetType());
+				using (MemoryStream ms = new MemoryStream())
+				{
+					xs.Serialize(ms, value);
+					// ASCII turns any non-ASCII character into '?'.
+					d = Encoding.ASCII.GetString(ms.ToArray());
+					//It jumps throw the <Something> in the begining
+					int p = d.IndexOfAny(new char[] {'<'});
+					// Anything before the first '<', such as a byte order mark, is cut off so the
+					// text starts with the XML declaration.
+					if (p > 0)
+					{
+						d = d.Remove(0, p);
+					}
+				}
+
+				PlayerPrefs.SetString(name, d);
+			}
+			else
+			{
+				PlayerPrefs.DeleteKey(name);
+			}
+		}
+		catch
+		{
+			PlayerPrefs.DeleteKey(name);
+		}		
+	}
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class IconGlue : MonoBehaviour
+{
+    public IconGlue Parent;
+    public Vector2 ParentDelta;
+    public Vector2 LocalDelta;
+    public ButtonsWlot button;
+
+    void Awake( ) 
+    {
+        button = (ButtonsWlot) gameObject.GetComponent(typeof(ButtonsWlot));
+    }
+  
+    public void UpdateLepy(Camera GUICamera)
+    {
+        Bounds Outter = new Bounds(Vector3.zero, Vector3.zero);
+
+        if(Parent == null) 
+        {
+            Outter.SetMinMax(GUICamera.ScreenToWorldPoint(new Vector3(0, 0, 0)), 
+                GUICamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0)));
+        }
+        else 
+        { 
+            Parent.UpdateLepy(GUICamera);
+            Outter = Parent.renderer.bounds;
+        }
+
+        Vector3 Pos = transform.position;
+        Vector3 v1_1 = Outter.min;
+        v1_1.z = Pos.z;
+        v1_1.x += renderer.bounds.extents.x + (Outter.max.x - renderer.bounds.extents.x - (Outter.min.x + renderer.bounds.extents.x)) * ParentDelta.x;
+        v1_1.y += renderer.bounds.extents.y + (Outter.max.y - renderer.bounds.extents.y - (Outter.min.y + renderer.bounds.extents.y)) * (1.0f - ParentDelta.y);
+        v1_1.x += renderer.bounds.size.x * LocalDelta.x;
+        v1_1.y += renderer.bounds.size.y * LocalDelta.y;
+
+        transform.position = v1_1;
+
+        if (button) {
+            Vector3 direction = button.end - button.start;
+            button.start = button.transform.localPosition;
+            button.end = button.start + direction;
+        }
+    }
+}
