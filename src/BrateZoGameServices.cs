@@ -122,6 +122,10 @@ public class BrateZoGameServices : MonoBehaviourGUI
         leaderboardDict.Add ("CK3_ScoreClassic2","CgkIrcL8kLgWEAIQCg");                                 // Weekly Classic Mode Score leaderboard
         leaderboardDict.Add ("CK3_ScoreClassic3","CgkIrcL8kLgWEAIQCw");                                 // Monthly Classic Mode Score leaderboard
         leaderboardDict.Add ("CK3_ScoreClassic4","CgkIrcL8kLgWEAIQDA");                                 // All-time Classic Mode Score leaderboard
+        leaderboardDict.Add ("barlocation","YOUR_LEADERBOARD_ID_BARLOCATION");                         // Bar table score leaderboard
+        leaderboardDict.Add ("winterlocation","YOUR_LEADERBOARD_ID_WINTERLOCATION");                   // Winter table score leaderboard
+        leaderboardDict.Add ("minicans","YOUR_LEADERBOARD_ID_MINICANS");                               // Mini game score leaderboard
+        leaderboardDict.Add ("canknocked","YOUR_LEADERBOARD_ID_CANKNOCKED");                           // Cans knocked down leaderboard
 
         leaderboardInvDict = new Dictionary<string, string>();
         leaderboards = new List<string> ();

@@ -50,10 +50,12 @@ public class Container : MonoBehaviour {
 		instance = this;
 		oScale = transform.localScale;
         IDNews.EventTextureDownloaded += new System.Action<int>(EvNewsDownloaded);
+        EtceteraWrapper.EventRemoteNotificationReceived += EvRemoteNotificationReceived;
 	}
     void OnDestroy()
     {
         IDNews.EventTextureDownloaded -= new System.Action<int>(EvNewsDownloaded);
+        EtceteraWrapper.EventRemoteNotificationReceived -= EvRemoteNotificationReceived;
     }
 
 	void Start () {

@@ -64,6 +64,7 @@ public class DialogGameAdvertise : TDialog
 		base.Awake();
 
 		FadeMiniGame.EventEndHiding += EvFadeEndHiding;
+		EtceteraWrapper.EventRemoteRegistrationDidSucceed += EvRemoteRegistrationDidSucceed;
 
 		m_bGameIsOut = PlayerPrefs.GetInt("GameIsOut", 0) == 1;
 
@@ -80,6 +81,7 @@ public class DialogGameAdvertise : TDialog
 		base.OnDestroy();
 
 		FadeMiniGame.EventEndHiding -= EvFadeEndHiding;
+		EtceteraWrapper.EventRemoteRegistrationDidSucceed -= EvRemoteRegistrationDidSucceed;
 	}
 
 	void Start()

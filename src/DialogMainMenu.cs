@@ -78,6 +78,7 @@ public class DialogMainMenu : MonoBehaviour
 		Container.EventPromoBannerPressed += EvPromoBannerPressed;
 		Container.EventBtnCloseBannerPressed += EvBtnCloseBannerPressed;
 		Container.EventPromoBannerSelected += EvPromoBannerSelected;
+		EtceteraWrapper.EventDidLogInToUA += EvDidLogInToUA;
 	}
 
 	private void OnDestroy()
@@ -87,6 +88,7 @@ public class DialogMainMenu : MonoBehaviour
 		Container.EventPromoBannerPressed -= EvPromoBannerPressed;
 		Container.EventBtnCloseBannerPressed -= EvBtnCloseBannerPressed;
 		Container.EventPromoBannerSelected -= EvPromoBannerSelected;
+		EtceteraWrapper.EventDidLogInToUA -= EvDidLogInToUA;
 	}
 
 	private void Start()

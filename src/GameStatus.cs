@@ -173,12 +173,12 @@ public class GameStatus : MonoBehaviour
 		    if (value < 100)
 		    {
 		        if (TSingleton<TGameCenterWrapper>.singleton != null)
-                    TSingleton<TGameCenterWrapper>.singleton.AwardAchievement("M06", value);
+                    TSingleton<TGameCenterWrapper>.singleton.reportAchievement("M06", value);
             }
 		    else if (value == 100)
 		    {
 	            if (TSingleton<TGameCenterWrapper>.singleton != null)
-	                TSingleton<TGameCenterWrapper>.singleton.AwardAchievement("M06");
+	                TSingleton<TGameCenterWrapper>.singleton.reportAchievement("M06");
             }
 		}
 	}	
@@ -195,7 +195,7 @@ public class GameStatus : MonoBehaviour
 		    PlayerPrefs.SetInt("EdgeHitNo",value);
             // This is awarded only when the count reaches exactly 2.
             if (value == 2 && TSingleton<TGameCenterWrapper>.singleton != null)
-                TSingleton<TGameCenterWrapper>.singleton.AwardAchievement("E03");
+                TSingleton<TGameCenterWrapper>.singleton.reportAchievement("E03");
         }
 	}	
 
@@ -261,7 +261,7 @@ public class GameStatus : MonoBehaviour
 
 		// The friend line is hidden when Game Center is not ready or there is no connection. Later
 		// updates skip it while it is inactive.
-		if (!TGameCenterWrapper.IsGameCenterReady() || Application.internetReachability == NetworkReachability.NotReachable)
+		if (!TSingleton<TGameCenterWrapper>.singleton.isAvailableAndAuthenticated() || Application.internetReachability == NetworkReachability.NotReachable)
 		{
 			ToBeatText.gameObject.SetActiveRecursively(false);	
 		}
@@ -292,7 +292,7 @@ public class GameStatus : MonoBehaviour
 		if (LevelID == eLevelID.Winter)
 		{
             if (GameStatus.Level == 0)
-                TSingleton<TGameCenterWrapper>.singleton.AwardAchievement("E06");
+                TSingleton<TGameCenterWrapper>.singleton.reportAchievement("E06");
 
             PlayerPrefs.SetInt("Skin", 2);
 		}
@@ -538,10 +538,10 @@ public class GameStatus : MonoBehaviour
 		if (HighScore_Local == 0)
 		   return;
 
-		if (TGameCenterWrapper.IsGameCenterReady())
+		if (TSingleton<TGameCenterWrapper>.singleton.isAvailableAndAuthenticated())
 		{
-	        TSingleton<TGameCenterWrapper>.singleton.ReportScore(HighScore_Local, SelectedBoardName);
-	        TSingleton<TGameCenterWrapper>.singleton.ReportScore(CansKnocked_Local, "canknocked");
+	        TSingleton<TGameCenterWrapper>.singleton.reportScore(HighScore_Local, SelectedBoardName);
+	        TSingleton<TGameCenterWrapper>.singleton.reportScore(CansKnocked_Local, "canknocked");
 		}
 	}
 
@@ -606,7 +606,7 @@ public class GameStatus : MonoBehaviour
 				CansKnocked_Local++;
 
                 if (Points_Local > 50)
-                    TSingleton<TGameCenterWrapper>.singleton.AwardAchievement("E05");
+                    TSingleton<TGameCenterWrapper>.singleton.reportAchievement("E05");
 				
 				UpdateGUI();
 			}
@@ -1026,8 +1026,8 @@ public class GameStatus : MonoBehaviour
 			// With no friend to beat, the player's own score, alias and photo are shown.
 			if (ToBeat != null)
 			{
-				ToBeatText.text =  string.Format(orginal_tobeat_text ,ToBeat._Value.ToString(), ToBeat._Alias);
-				playerID = ToBeat._Id;
+				ToBeatText.text =  string.Format(orginal_tobeat_text ,ToBeat._Value.ToString(), ToBeat.alias);
+				playerID = ToBeat.id;
 			}
 			else
 			{
@@ -1065,7 +1065,7 @@ public class GameStatus : MonoBehaviour
     {
         // This checks the count before the ball reward for the win is added.
         if (BallsNo_Local == 0)
-            TSingleton<TGameCenterWrapper>.singleton.AwardAchievement("E02");
+            TSingleton<TGameCenterWrapper>.singleton.reportAchievement("E02");
 
         // A strike is a table cleared with at most one ball. Strikes in a row unlock achievements
         // at 1, 3, 4 and 5; any win that is not a strike, or a loss, resets the count.
@@ -1075,16 +1075,16 @@ public class GameStatus : MonoBehaviour
             var strikeCount = AchievementsStrikesNo;
 
             if (strikeCount == 1)
-                TSingleton<TGameCenterWrapper>.singleton.AwardAchievement("E01");
+                TSingleton<TGameCenterWrapper>.singleton.reportAchievement("E01");
 
             if (strikeCount == 3)
-                TSingleton<TGameCenterWrapper>.singleton.AwardAchievement("E04");
+                TSingleton<TGameCenterWrapper>.singleton.reportAchievement("E04");
 
             if (strikeCount == 4)
-                TSingleton<TGameCenterWrapper>.singleton.AwardAchievement("M08");
+                TSingleton<TGameCenterWrapper>.singleton.reportAchievement("M08");
 
             if (strikeCount == 5)
-                TSingleton<TGameCenterWrapper>.singleton.AwardAchievement("H03");
+                TSingleton<TGameCenterWrapper>.singleton.reportAchievement("H03");
         }
         else
         {

@@ -76,8 +76,8 @@ public class Loader : MonoBehaviour {
 		yield return new WaitForSeconds(0.8f);
 		GCLogin();
 		yield return new WaitForSeconds(1.2f);
-        // Throws if nothing has subscribed to EventGameLaunched by this point.
-        EventGameLaunched.Invoke();
+        if (EventGameLaunched != null)
+            EventGameLaunched.Invoke();
         yield return new WaitForSeconds(0.5f);
 
         PlayerPrefs.SetInt("Banners",1);

@@ -278,9 +278,9 @@ public class MenuGUI : MonoBehaviour
 		{
 			// Opens the leaderboard if the service is ready; otherwise only with a network
 			// connection.
-			if( TGameCenterWrapper.IsGameCenterReady() || CheckInternetConnection() )
+			if( TSingleton<TGameCenterWrapper>.singleton.isAvailableAndAuthenticated() || CheckInternetConnection() )
 			{
-				TSingleton<TGameCenterWrapper>.singleton.ShowLeaderboard();
+				TSingleton<TGameCenterWrapper>.singleton.showLeaderboards();
 			}
 		}
 		

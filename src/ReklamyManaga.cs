@@ -75,10 +75,24 @@ public class ReklamyManaga : MonoBehaviour
 
 	void OnEnable()
 	{
+		AdMobAndroidManager.receivedAdEvent += adViewDidReceiveAd;
+		AdMobAndroidManager.failedToReceiveAdEvent += adViewDidFailToReceiveAd;
 	}
 
 	void OnDisable()
 	{
+		AdMobAndroidManager.receivedAdEvent -= adViewDidReceiveAd;
+		AdMobAndroidManager.failedToReceiveAdEvent -= adViewDidFailToReceiveAd;
+	}
+
+	void adViewDidReceiveAd()
+	{
+		adViewDidChange(true);
+	}
+
+	void adViewDidFailToReceiveAd(string error)
+	{
+		adViewDidChange(false);
 	}
 	
 	void OnLevelWasLoaded(int level)

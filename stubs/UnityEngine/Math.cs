@@ -218,6 +218,12 @@ namespace UnityEngine
 		public static int Max(int a, int b) { return Math.Max(a, b); }
 		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static int Min(int a, int b) { return Math.Min(a, b); }
+		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
+
+		public static float MoveTowards(float current, float target, float maxDelta)
+		{
+			return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
+		}
 	}
 
 	/// <summary>Random numbers from one seeded generator, so a run repeats.</summary>

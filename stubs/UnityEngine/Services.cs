@@ -257,3 +257,24 @@ namespace UnityEngine
 		public void Dispose() {}
 	}
 }
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		public string text { get; internal set; }
+	}
+
+	/// <summary>The game's Resources folder, copied next to the built game.</summary>
+	public static class Resources
+	{
+		/// <summary>A text file (.txt) as a TextAsset; null when there is none.</summary>
+		public static Object Load(string path)
+		{
+			string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+			if (!System.IO.File.Exists(file))
+				return null;
+			return new TextAsset { name = path, text = System.IO.File.ReadAllText(file) };
+		}
+	}
+}

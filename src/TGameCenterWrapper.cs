@@ -13,11 +13,13 @@ public delegate void Callback();
 
 /// <summary>
 /// Leaderboard and achievement calls that pass through only while BrateZoGameServices is
-/// authenticated.
+/// authenticated. It lives through scene loads.
 /// </summary>
-public class GameCenterWrapper : MonoBehaviour
+public class TGameCenterWrapper : TSingleton<TGameCenterWrapper>
 {
-	public static GameCenterWrapper instance;
+	public static TGameCenterWrapper instance;
+
+	public static event Action<string, List<GCFriend>> EventRetrieveFriendsToBeatFinished;
 
 	Callback loginCallback = null;
 	private bool bannerEnabled = false;
@@ -29,6 +31,7 @@ public class GameCenterWrapper : MonoBehaviour
 		public string id; 
 		public string alias; 
 		public string avatarPath; 
+		public int _Value;
 	}
 	#endregion
 
@@ -46,6 +49,143 @@ public class GameCenterWrapper : MonoBehaviour
 	private string loadedHiscoresName = null;
 	private HighScore[] highScores = null;
 	private List<string> achievementsCompleted = new List<string>();
+	private int challengeScore = 0;
+
+	/// <summary>
+	/// Challenges are not there on this platform.
+	/// </summary>
+	public bool SystemAllowChallenges
+	{
+		get { return isAvailable(); }
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+		if (singleton == this)
+		{
+			DontDestroyOnLoad(gameObject);
+			BrateZoGameServices.ScoresLoadedEvent += EvScoresLoaded;
+		}
+	}
+
+	protected override void OnDestroy()
+	{
+		if (singleton == this)
+		{
+			BrateZoGameServices.ScoresLoadedEvent -= EvScoresLoaded;
+		}
+		base.OnDestroy();
+	}
+
+	/// <summary>
+	/// Loads the scores of the board; when they come, the friends on it are cached, their avatars
+	/// asked for, and a challenge sent where the system allows it.
+	/// </summary>
+	public void RetrieveFriendToBeatAndChallenge(string boardName, int score)
+	{
+		if (isAvailableAndAuthenticated())
+		{
+			loadedHiscoresName = boardName;
+			challengeScore = score;
+			BrateZoGameServices.singleton.retrieveScores();
+		}
+	}
+
+	private void EvScoresLoaded(string boardName, List<GPGScore> scores)
+	{
+		if (boardName != loadedHiscoresName)
+		{
+			return;
+		}
+		cachedFriends = new List<GCFriend>();
+		string playerId = GetPlayerIdentifier();
+		foreach (GPGScore score in scores)
+		{
+			if (score.playerId != playerId)
+			{
+				cachedFriends.Add(new GCFriend { id = score.playerId, alias = score.displayName, avatarPath = score.avatarUrl, _Value = (int)score.value });
+				if (IDToolkit.singleton != null)
+				{
+					IDToolkit.singleton.loadAvatar(score.avatarUrl);
+				}
+			}
+		}
+		if (SystemAllowChallenges)
+		{
+			challengeFriends(challengeScore, 0, boardName, string.Empty);
+		}
+		if (EventRetrieveFriendsToBeatFinished != null)
+		{
+			EventRetrieveFriendsToBeatFinished(boardName, cachedFriends);
+		}
+	}
+
+	/// <summary>
+	/// The friend with the lowest score above the given one; null when none is above it.
+	/// </summary>
+	public GCFriend GetFriendToBeat(int score)
+	{
+		GCFriend toBeat = null;
+		if (cachedFriends != null)
+		{
+			foreach (GCFriend friend in cachedFriends)
+			{
+				if (friend._Value > score && (toBeat == null || friend._Value < toBeat._Value))
+				{
+					toBeat = friend;
+				}
+			}
+		}
+		return toBeat;
+	}
+
+	public static string GetPlayerAlias()
+	{
+		return BrateZoGameServices.singleton != null ? BrateZoGameServices.singleton.getPlayerName() : string.Empty;
+	}
+
+	public static string GetPlayerIdentifier()
+	{
+		return BrateZoGameServices.singleton != null ? BrateZoGameServices.singleton.getPlayerId() : string.Empty;
+	}
+
+	/// <summary>
+	/// The avatar of the player or of a cached friend once IDToolkit has loaded it, else null (the
+	/// first call asks for it).
+	/// </summary>
+	public Texture2D GetPlayerPhoto(string id)
+	{
+		string uri = null;
+		if (id == GetPlayerIdentifier())
+		{
+			uri = BrateZoGameServices.singleton.getPlayerAvatarUri();
+		}
+		else if (cachedFriends != null)
+		{
+			GCFriend friend = cachedFriends.Find(f => f.id == id);
+			uri = friend != null ? friend.avatarPath : null;
+		}
+		if (string.IsNullOrEmpty(uri) || IDToolkit.singleton == null)
+		{
+			return null;
+		}
+		if (!IDToolkit.singleton.isAvatarLoaded(uri))
+		{
+			IDToolkit.singleton.loadAvatar(uri);
+			return null;
+		}
+		// The plugin saves an avatar in its files folder, named after its address with every sign
+		// other than letters and digits made '_'.
+		StringBuilder fileName = new StringBuilder();
+		foreach (char c in uri)
+		{
+			fileName.Append(char.IsLetterOrDigit(c) ? c : '_');
+		}
+		Texture2D photo = new Texture2D(2, 2);
+		photo.LoadImage(File.ReadAllBytes(Path.Combine(IDToolkit.singleton.getFilesDir(), fileName + ".png")));
+		return photo;
+	}
 
 	public bool isAvailableAndAuthenticated()
 	{
