@@ -4,7 +4,7 @@ using UnityEngine;
 /// The table's throw input. A press on the ball picks it up and it follows the pointer sideways;
 /// the swipe of the release throws it, forward and up by the swipe's height and sideways by its
 /// width, using up one ball. Once the thrown ball has fallen off or had its time, the next is
-/// brought. Nothing is taken while GameStatus blocks the game.
+/// brought, at rest. Nothing is taken while GameStatus blocks the game.
 /// </summary>
 public class SwipeControl : MonoBehaviour
 {
@@ -99,6 +99,7 @@ public class SwipeControl : MonoBehaviour
 			if (_Ball.transform.position.y < _LostHeight || Time.time > m_fThrowTime + _BallTime)
 			{
 				m_bThrown = false;
+				_Ball.rigidbody.velocity = Vector3.zero;
 				_Ball.RespawnBall();
 			}
 			return;

@@ -205,13 +205,18 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Plays for its clip's length (for ever when it loops); each start is recorded as a sound heard.</summary>
+	/// <summary>
+	/// Plays for its clip's length (for ever when it loops), from its first frame when it plays on
+	/// awake; each start is recorded as a sound heard.
+	/// </summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public bool loop;
+		public bool playOnAwake = true;
 		public int priority = 128;
 		internal bool m_Playing;
+		bool m_Woken;
 		float m_Time;
 
 		public bool isPlaying { get { return m_Playing; } }
@@ -225,15 +230,27 @@ namespace UnityEngine
 
 		public void Stop() { m_Playing = false; }
 
-		internal override void Cloned() { m_Playing = false; }
+		internal override void Cloned()
+		{
+			m_Playing = false;
+			m_Woken = false;
+		}
 
 		internal static void Step(float realSeconds)
 		{
 			foreach (GameObject go in Engine.Objects.ToArray())
-				foreach (Component c in go.m_Components)
+				foreach (Component c in go.m_Components.ToArray())
 				{
 					AudioSource a = c as AudioSource;
-					if ((object)a == null || !a.m_Playing)
+					if ((object)a == null || !go.activeInHierarchy)
+						continue;
+					if (!a.m_Woken)
+					{
+						a.m_Woken = true;
+						if (a.playOnAwake && a.enabled)
+							a.Play();
+					}
+					if (!a.m_Playing)
 						continue;
 					a.m_Time += realSeconds;
 					if (!a.loop && (a.clip == null || a.m_Time >= a.clip.length))

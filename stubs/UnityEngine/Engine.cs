@@ -605,5 +605,8 @@ namespace UnityEngine
 		public static IList<GameObject> Objects { get { return Engine.Objects.ToArray(); } }
 
 		public static void SetNetwork(NetworkReachability reachability) { Application.internetReachability = reachability; }
+
+		/// <summary>The saved preferences, by key.</summary>
+		public static IDictionary<string, object> Prefs { get { return new SortedDictionary<string, object>((IDictionary<string, object>)PlayerPrefs.All); } }
 	}
 }

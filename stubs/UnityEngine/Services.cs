@@ -189,7 +189,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The saved keys and values, for the host to show.</summary>
-		internal static IEnumerable<KeyValuePair<string, object>> All { get { return s_Values; } }
+		internal static Dictionary<string, object> All { get { return s_Values; } }
 	}
 
 	public static class Debug
