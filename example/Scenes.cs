@@ -386,16 +386,19 @@ public static class Scenes
 		buttons.GUICamera = gui;
 		GameObject client = buttons.gameObject;
 
-		// The icons are glued to the screen's corners and move down under a banner.
+		// The icons sit in the screen's corners, glued there, and move down under a banner.
 		GameObject[] icons = { Button("Restart", null, Vector3.zero, 1, 1, client), Button("Menu Button", null, Vector3.zero, 1, 1, client), Quad("Mute", null, Vector3.zero, 1, 1, true) };
 		AnimButton2 mute = icons[2].AddComponent<AnimButton2>();
 		mute.client = client;
 		mute.T1 = new Texture2D(4, 4);
 		mute.T2 = new Texture2D(4, 4);
 		Vector2[] corners = { new Vector2(1, 0), new Vector2(0, 0), new Vector2(1, 1) };
+		float right = gui.orthographicSize * Screen.width / Screen.height - 0.5f;
+		float top = gui.orthographicSize - 0.5f;
 		for (int i = 0; i < icons.Length; i++)
 		{
-			ButtonsWlot w = Wlot(icons[i], Vector3.zero, Vector3.zero);
+			Vector3 spot = V(corners[i].x > 0 ? right : -right, corners[i].y > 0 ? -top : top);
+			ButtonsWlot w = Wlot(icons[i], spot, spot);
 			w.iconButton = true;
 			w.downMove = new Vector3(0, -1, 0);
 			icons[i].AddComponent<IconGlue>().ParentDelta = corners[i];
