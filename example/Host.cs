@@ -15,6 +15,7 @@ public static class Host
 
 	static Vector2 s_Pointer;
 	static int s_ErrorsShown;
+	static readonly Dictionary<TDialog, bool> s_Dialogs = new Dictionary<TDialog, bool>();
 
 	/// <summary>Starts the game as the device does: scene 0 is loaded at once.</summary>
 	public static void Start(string dataPath, Action<string> output, int seed)
@@ -22,6 +23,7 @@ public static class Host
 		EngineHost.Reset(dataPath, seed);
 		StandIns.Reset();
 		s_ErrorsShown = 0;
+		s_Dialogs.Clear();
 		NewsVersion = 1;
 		EngineHost.Output = output;
 		EngineHost.SetScreen(800, 480);
@@ -40,12 +42,22 @@ public static class Host
 		return null;
 	}
 
+	/// <summary>One frame; then the errors logged and the dialogs shown or hidden in it are told.</summary>
 	public static void Frame(bool pressed, params KeyCode[] keysUp)
 	{
 		EngineHost.Step(FrameTime, s_Pointer, pressed, keysUp);
 		for (; s_ErrorsShown < EngineHost.Errors.Count; s_ErrorsShown++)
-			if (EngineHost.Output != null)
-				EngineHost.Output("error: " + EngineHost.Errors[s_ErrorsShown]);
+			EngineHost.Record("error", EngineHost.Errors[s_ErrorsShown]);
+		foreach (GameObject go in EngineHost.Objects)
+		{
+			TDialog dialog = go.GetComponent<TDialog>();
+			bool shown;
+			if (dialog != null && (s_Dialogs.TryGetValue(dialog, out shown) ? shown : false) != dialog.Visible)
+			{
+				s_Dialogs[dialog] = dialog.Visible;
+				EngineHost.Record("dialog", dialog.name + (dialog.Visible ? " shown" : " hidden"));
+			}
+		}
 	}
 
 	public static void Wait(float seconds)

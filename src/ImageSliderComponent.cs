@@ -28,7 +28,7 @@ public class ImageSliderComponent : MonoBehaviour
 
 	private float m_fTargetX;
 
-	public int CurrentImage
+	private int CurrentImage
 	{
 		get
 		{

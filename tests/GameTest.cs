@@ -19,9 +19,11 @@ public abstract class GameTest : IDisposable
 		Host.Start(m_Data, null, 1);
 	}
 
+	/// <summary>No script logged an error or threw.</summary>
 	public void Dispose()
 	{
 		Directory.Delete(m_Data, true);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	protected static List<string> History { get { return EngineHost.History; } }

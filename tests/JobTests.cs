@@ -13,6 +13,7 @@ public class JobTests : GameTest
 		PlayerPrefs.SetInt("SecurePrefs_HighScore1", 1200);
 		PlayerPrefs.SetInt("HighScore1", 900);
 		PlayerPrefs.SetInt("HighScore2", 40);
+		PlayerPrefs.SetString("SelectedBoard", "minicans");
 		bool launched = false;
 		Action onLaunch = () => launched = true;
 		Loader.EventGameLaunched += onLaunch;
@@ -20,6 +21,7 @@ public class JobTests : GameTest
 		{
 			Host.Wait(1f);
 			Assert.Equal(60, Application.targetFrameRate);
+			Assert.Equal(string.Empty, PlayerPrefs.GetString("SelectedBoard"));
 			Assert.Equal(1200, PlayerPrefs.GetInt("HighScore1"));
 			Assert.Equal(40, PlayerPrefs.GetInt("HighScore2"));
 			Host.Wait(2.5f);
@@ -223,7 +225,7 @@ public class JobTests : GameTest
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(Host.Swipe("Slider", -300, 0));
 		Host.Wait(1f);
-		Assert.Equal(1, Host.Find("Slider").GetComponent<ImageSliderComponent>().CurrentImage);
+		Assert.Equal(-10f, Host.Find("Strip").transform.localPosition.x);
 		Assert.True(Host.Tap("PromoCK3"));
 		Assert.DoesNotContain("url: " + Scenes.StoreAddress, History);
 		Host.Wait(0.3f);

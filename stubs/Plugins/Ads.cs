@@ -1,5 +1,6 @@
-// Stands in for the AdMob plugin: a blank ad is served on each request while online. Banners and
-// interstitials asked for, shown, hidden and destroyed are recorded.
+// Stands in for the AdMob plugin: a blank ad is served on each request while online; offline, the
+// request fails after a network timeout. Banners and interstitials shown, hidden and destroyed are
+// recorded.
 using System;
 using UnityEngine;
 
@@ -14,7 +15,7 @@ public static class AdMobAndroidManager
 
 	internal static void Received() { StandIns.Later(() => { if (receivedAdEvent != null) receivedAdEvent(); }); }
 
-	internal static void Failed(string error) { StandIns.Later(() => { if (failedToReceiveAdEvent != null) failedToReceiveAdEvent(error); }); }
+	internal static void Failed(string error) { StandIns.Later(() => { if (failedToReceiveAdEvent != null) failedToReceiveAdEvent(error); }, 10f); }
 }
 
 public static class AdMobAndroid
@@ -45,7 +46,8 @@ public static class AdMobAndroid
 	public static void createBanner(AdMobAndroidAd type, AdMobAdPlacement placement)
 	{
 		s_Banner = StandIns.Online;
-		EngineHost.Record("ad", "banner " + type + " at " + placement + (s_Banner ? " shown" : " not filled"));
+		if (s_Banner)
+			EngineHost.Record("ad", "banner " + type + " at " + placement + " shown");
 		Serve();
 	}
 

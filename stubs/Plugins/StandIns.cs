@@ -1,27 +1,28 @@
-// Stands in for the plugins' native side: answers from a service arrive on a later frame, through
-// one hidden object that lives through scene loads, as the plugins' messages from Java would.
+// Stands in for the plugins' native side: answers from a service arrive on a later frame (or after
+// a network timeout), through one hidden object that lives through scene loads, as the plugins'
+// messages from Java would.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class StandIns
 {
-	static readonly List<Action> s_Pending = new List<Action>();
+	static readonly List<KeyValuePair<float, Action>> s_Pending = new List<KeyValuePair<float, Action>>();
 	static Dispatcher s_Dispatcher;
 
 	class Dispatcher : MonoBehaviour
 	{
 		void Update()
 		{
-			Action[] due = s_Pending.ToArray();
-			s_Pending.Clear();
-			foreach (Action a in due)
-				a();
+			List<KeyValuePair<float, Action>> due = s_Pending.FindAll(p => p.Key <= Time.realtimeSinceStartup);
+			s_Pending.RemoveAll(p => p.Key <= Time.realtimeSinceStartup);
+			foreach (KeyValuePair<float, Action> a in due)
+				a.Value();
 		}
 	}
 
-	/// <summary>Runs the answer on the next frame.</summary>
-	internal static void Later(Action answer)
+	/// <summary>Runs the answer on the next frame, or once seconds of real time have passed.</summary>
+	internal static void Later(Action answer, float seconds = 0f)
 	{
 		if (!s_Dispatcher)
 		{
@@ -29,7 +30,7 @@ public static class StandIns
 			UnityEngine.Object.DontDestroyOnLoad(go);
 			s_Dispatcher = go.AddComponent<Dispatcher>();
 		}
-		s_Pending.Add(answer);
+		s_Pending.Add(new KeyValuePair<float, Action>(Time.realtimeSinceStartup + seconds, answer));
 	}
 
 	internal static bool Online { get { return Application.internetReachability != NetworkReachability.NotReachable; } }
