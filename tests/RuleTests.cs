@@ -305,4 +305,17 @@ public class RuleTests : GameTest
 		Assert.True(manager.HasFocus("CK3Zajawka"));
 		Assert.Equal(2, manager.NumOpenedDialogs);
 	}
+
+	[Fact]
+	public void DialogManager_SortsTheFocusedDialogNearestTheCamera()
+	{
+		ToScene("MiniGame");
+		DialogManager manager = TSingleton<DialogManager>.singleton;
+		manager._SortDialogs = true;
+		manager.ShowDialog("StagePanel");
+		float camera = manager._Camera.transform.position.z;
+		Assert.True(manager["StagePanel"].transform.position.z < manager["CK3Zajawka"].transform.position.z);
+		Assert.True(manager["CK3Zajawka"].transform.position.z < manager["GameOver"].transform.position.z);
+		Assert.True(manager["StagePanel"].transform.position.z > camera + manager._Camera.near);
+	}
 }
