@@ -3,6 +3,7 @@
 // camera that sees them, keys, pauses, the network, answers to alerts).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -16,11 +17,34 @@ public static class Host
 	static Vector2 s_Pointer;
 	static int s_ErrorsShown;
 	static readonly Dictionary<TDialog, bool> s_Dialogs = new Dictionary<TDialog, bool>();
+	static Dictionary<FieldInfo, object> s_Launch;
+
+	/// <summary>
+	/// Gives the static fields of the game and of the plugins the values they had at the first
+	/// launch, as a new process would.
+	/// </summary>
+	static void Relaunch()
+	{
+		bool first = s_Launch == null;
+		if (first)
+			s_Launch = new Dictionary<FieldInfo, object>();
+		foreach (Assembly a in new Assembly[] { typeof(GameStatus).Assembly, typeof(StandIns).Assembly })
+			foreach (Type t in a.GetTypes())
+				if (!t.ContainsGenericParameters)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (f.IsInitOnly || f.IsLiteral)
+							continue;
+						else if (first)
+							s_Launch[f] = f.GetValue(null);
+						else
+							f.SetValue(null, s_Launch[f]);
+	}
 
 	/// <summary>Starts the game as the device does: scene 0 is loaded at once.</summary>
 	public static void Start(string dataPath, Action<string> output, int seed)
 	{
 		EngineHost.Reset(dataPath, seed);
+		Relaunch();
 		StandIns.Reset();
 		s_ErrorsShown = 0;
 		s_Dialogs.Clear();

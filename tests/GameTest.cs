@@ -28,11 +28,12 @@ public abstract class GameTest : IDisposable
 
 	protected static List<string> History { get { return EngineHost.History; } }
 
-	/// <summary>Past the loader to the menu, the promo banner closed and the strips in.</summary>
+	/// <summary>Past the loader to the menu, the promo banner closed if one was picked, the strips in.</summary>
 	protected static void ToMenu()
 	{
 		Host.Wait(4.5f);
-		Assert.True(Host.Tap("CloseBanner"));
+		if (Host.Find("CloseBanner") != null)
+			Assert.True(Host.Tap("CloseBanner"));
 		Host.Wait(1.5f);
 	}
 

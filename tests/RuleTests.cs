@@ -175,7 +175,7 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void Highscores_OfflineWithoutSignInShowsTheToastElseTheLeaderboards()
+	public void Highscores_OfflineWithoutSignInShowsTheNoConnectionToast()
 	{
 		EngineHost.SetNetwork(NetworkReachability.NotReachable);
 		ToMenu();

@@ -29,8 +29,6 @@ public static class AdMobAndroid
 		s_InterstitialReady = false;
 	}
 
-	public static bool BannerShown { get { return s_Banner; } }
-
 	public static void init(string publisherId) {}
 
 	public static void setTestDevices(string[] testDevices) {}

@@ -48,8 +48,6 @@ public static class EtceteraAndroid
 		s_Progress = false;
 	}
 
-	public static bool ProgressShown { get { return s_Progress; } }
-
 	public static void showAlert(string title, string message, string positiveButton, string negativeButton)
 	{
 		s_AlertButtons = new string[] { positiveButton, negativeButton };
