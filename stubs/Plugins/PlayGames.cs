@@ -23,7 +23,6 @@ public class GPGScore
 
 public class GPGAchievementMetadata
 {
-	public string achievementId;
 }
 
 public static class GPGManager

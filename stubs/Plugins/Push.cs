@@ -1,5 +1,6 @@
-// Stands in for the push notification service: registering answers with this device's token (made
-// once, then kept in the device's files); the host can deliver a notification to a registered device.
+// Stands in for the push notification service: registering online answers with this device's token
+// (made once, then kept in the device's files); the host can deliver a notification to a registered
+// device.
 using System;
 using System.Collections;
 using System.IO;
@@ -8,7 +9,6 @@ using UnityEngine;
 public static class UrbanAirship
 {
 	public static event Action<string> registrationSucceededEvent;
-	public static event Action<string> registrationFailedEvent;
 	public static event Action<IDictionary> notificationReceivedEvent;
 
 	static bool s_Registered;
@@ -36,10 +36,7 @@ public static class UrbanAirship
 	public static void register()
 	{
 		if (!StandIns.Online)
-		{
-			StandIns.Later(() => { if (registrationFailedEvent != null) registrationFailedEvent("offline"); });
 			return;
-		}
 		s_Registered = true;
 		string token = Token;
 		StandIns.Later(() => { if (registrationSucceededEvent != null) registrationSucceededEvent(token); });

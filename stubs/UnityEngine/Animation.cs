@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public float time;
 		public string functionName;
-		public string stringParameter;
 	}
 
 	public sealed class AnimationClip : Object
@@ -66,7 +65,7 @@ namespace UnityEngine
 			WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : clip.wrapMode;
 			foreach (AnimationEvent e in clip.m_Events.ToArray())
 				if ((speed >= 0 && e.time > from && e.time <= time) || (speed < 0 && e.time < from && e.time >= time) || (from == 0 && e.time == 0 && speed > 0))
-					m_Owner.gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
+					m_Owner.gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
 			bool ended = speed >= 0 ? time >= length : time <= 0;
 			if (!ended || !m_Enabled)
 				return;
@@ -111,12 +110,6 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { return m_States.Exists(s => s.m_Enabled); } }
-
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.m_Enabled;
-		}
 
 		/// <summary>Plays the default clip.</summary>
 		public bool Play()

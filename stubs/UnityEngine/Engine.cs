@@ -566,8 +566,6 @@ namespace UnityEngine
 		/// <summary>Adds a scene in build order; build creates its objects.</summary>
 		public static void AddScene(string name, Action build) { Engine.Scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 
-		public static IList<string> SceneNames { get { return Engine.Scenes.ConvertAll(s => s.Key); } }
-
 		/// <summary>Loads the scene at once, as the engine does when it starts.</summary>
 		public static void Load(int index) { Engine.LoadLevel(index); }
 

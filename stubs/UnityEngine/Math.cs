@@ -132,11 +132,6 @@ namespace UnityEngine
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
 		}
 
-		public static Quaternion Euler(float x, float y, float z)
-		{
-			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-		}
-
 		/// <summary>A rotation whose forward axis looks along forward, with up kept as close to upwards as it can be.</summary>
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
@@ -190,7 +185,6 @@ namespace UnityEngine
 
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
 		public static bool operator ==(Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
 		public static bool operator !=(Color a, Color b) { return !(a == b); }
@@ -286,11 +280,6 @@ namespace UnityEngine
 		}
 
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-
-		public bool Intersects(Bounds b)
-		{
-			return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-		}
 
 		public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
 	}

@@ -298,18 +298,12 @@ namespace UnityEngine
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 
-		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
-
-		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-
 		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 m_LocalPosition;
 		internal Quaternion m_LocalRotation = Quaternion.identity;
@@ -331,12 +325,6 @@ namespace UnityEngine
 				return t;
 			}
 		}
-
-		public int childCount { get { return m_Children.Count; } }
-
-		public Transform GetChild(int index) { return m_Children[index]; }
-
-		public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
 
 		/// <summary>Setting the parent keeps the world position and rotation.</summary>
 		public Transform parent

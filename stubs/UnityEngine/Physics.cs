@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Impulse, VelocityChange }
-
 	public class Collider : Component
 	{
 		internal bool m_Enabled = true;
@@ -114,8 +112,6 @@ namespace UnityEngine
 		public float drag;
 		public float angularDrag = 0.05f;
 		public float maxAngularVelocity = 7f;
-		public bool useGravity = true;
-		public bool isKinematic;
 		public Vector3 velocity;
 		internal Vector3 m_Force;
 
@@ -139,10 +135,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject { get; internal set; }
-		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
-		public Transform transform { get { return gameObject.transform; } }
 	}
 
 	public static class Physics
@@ -208,14 +200,13 @@ namespace UnityEngine
 		static void SubStep(float dt)
 		{
 			List<Collider> all = All();
-			List<Collider> bodies = all.FindAll(c => c.rigidbody != null && !c.rigidbody.isKinematic);
+			List<Collider> bodies = all.FindAll(c => c.rigidbody != null);
 			foreach (Collider c in bodies)
 			{
 				Rigidbody rb = c.rigidbody;
 				rb.velocity += rb.m_Force * (ForceTime / Math.Max(rb.mass, 1e-4f));
 				rb.m_Force = Vector3.zero;
-				if (rb.useGravity)
-					rb.velocity += gravity * dt;
+				rb.velocity += gravity * dt;
 				rb.velocity *= Math.Max(0f, 1f - rb.drag * dt);
 				rb.transform.position += rb.velocity * dt;
 			}
@@ -260,14 +251,7 @@ namespace UnityEngine
 		{
 			if (to.m_Destroyed || other.m_Destroyed)
 				return;
-			Rigidbody a = to.rigidbody, b = other.rigidbody;
-			Collision c = new Collision
-			{
-				gameObject = other.gameObject,
-				collider = other,
-				rigidbody = b,
-				relativeVelocity = (b != null ? b.velocity : Vector3.zero) - (a != null ? a.velocity : Vector3.zero)
-			};
+			Collision c = new Collision { gameObject = other.gameObject };
 			to.gameObject.SendMessage("OnCollisionEnter", c, SendMessageOptions.DontRequireReceiver);
 		}
 
@@ -291,7 +275,7 @@ namespace UnityEngine
 
 			Rigidbody ra = body.rigidbody;
 			Rigidbody rb = other.rigidbody;
-			Vector3 otherVelocity = rb != null && !rb.isKinematic ? rb.velocity : Vector3.zero;
+			Vector3 otherVelocity = rb != null ? rb.velocity : Vector3.zero;
 			int axis = overlap.x < overlap.z ? 0 : 2;
 			if (overlap.y < overlap[axis] || (a.center.y > b.max.y && overlap.y < a.extents.y))
 				axis = 1;

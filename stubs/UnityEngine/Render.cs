@@ -90,12 +90,9 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		internal bool m_Enabled = true;
-		internal Material m_Shared;
 		internal Material m_Material;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-
-		public Material sharedMaterial { get { return m_Material ?? m_Shared; } set { m_Shared = value; m_Material = null; } }
 
 		/// <summary>This renderer's own copy of its material, made when first asked for.</summary>
 		public Material material
@@ -103,7 +100,7 @@ namespace UnityEngine
 			get
 			{
 				if ((object)m_Material == null)
-					m_Material = (object)m_Shared != null ? new Material(m_Shared) : new Material();
+					m_Material = new Material();
 				return m_Material;
 			}
 			set { m_Material = value; }
@@ -233,19 +230,7 @@ namespace UnityEngine
 
 		public void SetTexture(string propertyName, Texture texture) { m_Textures[propertyName] = texture; }
 
-		public Vector2 GetTextureOffset(string propertyName)
-		{
-			Vector2 v;
-			return m_Offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
-		}
-
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Offsets[propertyName] = offset; }
-
-		public Vector2 GetTextureScale(string propertyName)
-		{
-			Vector2 v;
-			return m_Scales.TryGetValue(propertyName, out v) ? v : Vector2.one;
-		}
 
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Scales[propertyName] = scale; }
 	}
@@ -285,8 +270,6 @@ namespace UnityEngine
 			if (x >= 0 && y >= 0 && x < m_Width && y < m_Height)
 				m_Pixels[y * m_Width + x] = color;
 		}
-
-		public void Apply() {}
 
 		/// <summary>Copies the rectangle of the active render texture (a black screen when none) to destX, destY.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)

@@ -94,8 +94,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get; private set; }
 		public static string dataPath { get { return "/data/app/game.apk"; } }
 		public static NetworkReachability internetReachability { get; internal set; }
-		public static int loadedLevel { get { return Engine.s_LoadedLevel; } }
-		public static string loadedLevelName { get { return EngineHost.LoadedScene; } }
 
 		internal static void Reset(string path)
 		{
@@ -119,7 +117,7 @@ namespace UnityEngine
 		public static void Quit() { EngineHost.Record("quit", "application quit"); }
 	}
 
-	/// <summary>Ints, floats and strings kept in a file in the persistent folder.</summary>
+	/// <summary>Ints and strings kept in a file in the persistent folder.</summary>
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
@@ -139,8 +137,6 @@ namespace UnityEngine
 				string type = kv.Value[0], text = kv.Value[1];
 				if (type == "int")
 					s_Values[kv.Key] = int.Parse(text);
-				else if (type == "float")
-					s_Values[kv.Key] = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 				else
 					s_Values[kv.Key] = text;
 			}
@@ -153,8 +149,7 @@ namespace UnityEngine
 			Dictionary<string, string[]> saved = new Dictionary<string, string[]>();
 			foreach (KeyValuePair<string, object> kv in s_Values)
 			{
-				string type = kv.Value is int ? "int" : kv.Value is float ? "float" : "string";
-				saved[kv.Key] = new string[] { type, Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture) };
+				saved[kv.Key] = new string[] { kv.Value is int ? "int" : "string", Convert.ToString(kv.Value) };
 			}
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(saved));
 			s_Dirty = false;
@@ -175,8 +170,6 @@ namespace UnityEngine
 		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static string GetString(string key) { return Get(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { Set(key, value); }
@@ -195,8 +188,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) {}
-
-		public static void LogWarning(object message) {}
 
 		public static void LogError(object message) { EngineHost.Errors.Add(Convert.ToString(message)); }
 
