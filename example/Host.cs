@@ -52,7 +52,7 @@ public static class Host
 		EngineHost.Output = output;
 		EngineHost.SetScreen(800, 480);
 		EngineHost.Web = Serve;
-		pl.lorlarix.plugins.idtoolkit.InstalledApps.AddRange(new string[] { "com.facebook.katana", "com.twitter.android" });
+		Java.idtoolkit.InstalledApps.AddRange(new string[] { "com.facebook.katana", "com.twitter.android" });
 		Scenes.Register();
 		EngineHost.Load(0);
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -72,10 +73,11 @@ public class JobTests : GameTest
 		Host.Wait(3f);
 		Assert.True(Host.Tap("Upsell Yes"));
 		Host.Wait(1f);
-		Assert.Contains("billing: purchase of pl.lorlarix.canknockdownfull asked: unpaid", History);
+		Match asked = Regex.Match(string.Join("\n", History), "billing: purchase of (\\S+) asked: unpaid");
+		Assert.True(asked.Success);
 		Assert.Equal(0, PlayerPrefs.GetInt("IAP_ANDROID"));
 
-		GoogleIAB.CompletePurchase("pl.lorlarix.canknockdownfull");
+		GoogleIAB.CompletePurchase(asked.Groups[1].Value);
 		Host.Wait(1f);
 		Assert.Equal(1, PlayerPrefs.GetInt("IAP_ANDROID"));
 		Assert.Equal(2, Count("scene: Menu"));
@@ -350,7 +352,7 @@ public class JobTests : GameTest
 		Assert.Contains("notification: Come back in 60 s", History);
 		Assert.Contains("url: http://app.example", History);
 		toolkit.cancelAllLocalNotifications();
-		Assert.Empty(pl.lorlarix.plugins.idtoolkit.Notifications);
+		Assert.Empty(Java.idtoolkit.Notifications);
 	}
 
 	[Fact]

@@ -109,7 +109,7 @@ public class RuleTests : GameTest
 	[Fact]
 	public void GameOver_ShowsShareButtonsOnlyForInstalledAppsStackedBelowTryAgain()
 	{
-		pl.lorlarix.plugins.idtoolkit.InstalledApps.Remove("com.twitter.android");
+		Java.idtoolkit.InstalledApps.Remove("com.twitter.android");
 		ToScene("Level 1");
 		LoseRun();
 		GameGUI gui = GameGUI.instance;

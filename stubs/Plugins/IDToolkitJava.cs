@@ -1,12 +1,13 @@
 // Stands in for the Java side of the IDToolkit plugin and the player's current activity, reached
-// through AndroidJavaClass by their Java class names: installed apps (set by the host), the files
-// folder, avatars saved there, an album folder, sharing and local notifications.
+// through AndroidJavaClass by their Java class names (namespace Java, no package): installed apps
+// (set by the host), the files folder, avatars saved there, an album folder, sharing and local
+// notifications.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-namespace com.unity3d.player
+namespace Java
 {
 	public static class UnityPlayer
 	{
@@ -14,10 +15,7 @@ namespace com.unity3d.player
 
 		public static Activity currentActivity { get { return new Activity(); } }
 	}
-}
 
-namespace pl.lorlarix.plugins
-{
 	public static class idtoolkit
 	{
 		/// <summary>The packages installed on the device; the host or a test sets them.</summary>

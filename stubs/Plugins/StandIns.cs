@@ -47,6 +47,6 @@ public static class StandIns
 		TwitterAndroid.Reset();
 		EtceteraAndroid.Reset();
 		UrbanAirship.Reset();
-		pl.lorlarix.plugins.idtoolkit.Reset();
+		Java.idtoolkit.Reset();
 	}
 }

@@ -267,8 +267,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A Java object: calls go to the stand-in class whose full name is the Java class name, looked up
-	/// in the loaded assemblies (and those they reference).
+	/// A Java object: calls go to the stand-in class named as the Java class (without its package) in
+	/// the namespace Java, looked up in the loaded assemblies (and those they reference).
 	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
@@ -283,8 +283,9 @@ namespace UnityEngine
 
 		public AndroidJavaObject(string className) : this(Lookup(className), null) {}
 
-		static Type Lookup(string className)
+		static Type Lookup(string javaName)
 		{
+			string className = "Java." + javaName.Substring(javaName.LastIndexOf('.') + 1);
 			for (int pass = 0; pass < 2; pass++)
 				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 				{
@@ -299,7 +300,7 @@ namespace UnityEngine
 								return t;
 						}
 				}
-			throw new Exception("java.lang.ClassNotFoundException: " + className);
+			throw new Exception("java.lang.ClassNotFoundException: " + javaName);
 		}
 
 		object Invoke(string methodName, object[] args)
