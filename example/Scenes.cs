@@ -72,8 +72,7 @@ public static class Scenes
 
 	static AudioSource Sound(string name, GameObject parent, float seconds, bool music)
 	{
-		GameObject go = parent != null && parent.name == name ? parent : Obj(name, parent, Vector3.zero);
-		AudioSource a = go.AddComponent<AudioSource>();
+		AudioSource a = Obj(name, parent, Vector3.zero).AddComponent<AudioSource>();
 		a.clip = AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false, false);
 		a.loop = music;
 		a.playOnAwake = music;
@@ -200,8 +199,7 @@ public static class Scenes
 		Obj("BrateZoGameServices", null, Vector3.zero).AddComponent<BrateZoGameServices>();
 		Obj("TGameCenterWrapper", null, Vector3.zero).AddComponent<TGameCenterWrapper>();
 		Obj("LocalizationManager", null, Vector3.zero).AddComponent<LocalizationManager>();
-		GameObject music = Obj("Music", null, Vector3.zero);
-		Sound("Music", music, 120f, true);
+		GameObject music = Sound("Music", null, 120f, true).gameObject;
 		music.AddComponent<DontDestroy>();
 		Sound("Glos Tla", music, 8f, false);
 	}

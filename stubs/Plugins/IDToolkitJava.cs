@@ -52,7 +52,7 @@ namespace Java
 		}
 
 		/// <summary>Where an avatar's image is saved: its address with every sign but letters and digits made '_'.</summary>
-		public static string AvatarPath(string uri)
+		static string AvatarPath(string uri)
 		{
 			char[] name = uri.ToCharArray();
 			for (int i = 0; i < name.Length; i++)
@@ -64,7 +64,7 @@ namespace Java
 		/// <summary>Saves the avatar's image, a blank picture, into the files folder.</summary>
 		public static void loadAvatar(string uri)
 		{
-			if (string.IsNullOrEmpty(uri) || Application.internetReachability == NetworkReachability.NotReachable)
+			if (string.IsNullOrEmpty(uri) || !StandIns.Online)
 				return;
 			Texture2D blank = new Texture2D(64, 64);
 			File.WriteAllBytes(AvatarPath(uri), blank.EncodeToPNG());

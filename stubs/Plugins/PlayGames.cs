@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum GPGLeaderboardTimeScope { Unknown = -1, Today = 1, ThisWeek = 2, AllTime = 3 }
+public enum GPGLeaderboardTimeScope { AllTime = 3 }
 
 public class GPGPlayerInfo
 {
@@ -99,7 +99,7 @@ public static class PlayGameServices
 		board.Sort((a, b) => b.value.CompareTo(a.value));
 	}
 
-	public static List<GPGScore> Scores(string leaderboardId)
+	static List<GPGScore> Scores(string leaderboardId)
 	{
 		List<GPGScore> board;
 		return s_Boards.TryGetValue(leaderboardId, out board) ? new List<GPGScore>(board) : new List<GPGScore>();

@@ -47,7 +47,7 @@ namespace Prime31
 	}
 }
 
-public enum FacebookSessionDefaultAudience { NONE, ONLY_ME, FRIENDS, EVERYONE }
+public enum FacebookSessionDefaultAudience { EVERYONE }
 
 public static class FacebookManager
 {

@@ -26,7 +26,6 @@ namespace UnityEngine
 				return false;
 			hitInfo.distance = distance;
 			hitInfo.point = ray.GetPoint(distance);
-			hitInfo.normal = -ray.direction;
 			hitInfo.collider = this;
 			return true;
 		}
@@ -221,7 +220,7 @@ namespace UnityEngine
 			{
 				foreach (Collider other in all)
 				{
-					bool dynamicOther = bodies.Contains(other);
+					bool dynamicOther = other.rigidbody != null;
 					if (other.gameObject == body.gameObject || (dynamicOther && !settled.Contains(other)))
 						continue;
 					if (!Resolve(body, other, dynamicOther, dt))

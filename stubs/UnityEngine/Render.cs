@@ -7,9 +7,9 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { ARGB32 = 5 }
 
-	public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
+	public enum RenderTextureFormat { ARGB32 = 0 }
 
 	public class Camera : Behaviour
 	{
@@ -211,7 +211,6 @@ namespace UnityEngine
 			m_Scales = new Dictionary<string, Vector2>(source.m_Scales);
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
 		public Color GetColor(string propertyName)
@@ -321,7 +320,6 @@ namespace UnityEngine
 	{
 		public string text = string.Empty;
 		public float characterSize = 1f;
-		public Color color = Color.white;
 
 		internal Vector3 LocalSize
 		{
@@ -339,7 +337,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float intensity = 1f;
-		public Color color = Color.white;
 	}
 
 	/// <summary>The PNG file format: a signature, chunks with CRCs, zlib-compressed filtered rows.</summary>

@@ -8,7 +8,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13, Menu = 319 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
