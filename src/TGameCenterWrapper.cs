@@ -49,7 +49,6 @@ public class TGameCenterWrapper : TSingleton<TGameCenterWrapper>
 	private string loadedHiscoresName = null;
 	private HighScore[] highScores = null;
 	private List<string> achievementsCompleted = new List<string>();
-	private int challengeScore = 0;
 
 	/// <summary>
 	/// Challenges are not there on this platform.
@@ -79,15 +78,14 @@ public class TGameCenterWrapper : TSingleton<TGameCenterWrapper>
 	}
 
 	/// <summary>
-	/// Loads the scores of the board; when they come, the friends on it are cached, their avatars
-	/// asked for, and a challenge sent where the system allows it.
+	/// Loads the scores of the board; when they come, the friends on it are cached and their avatars
+	/// asked for. No challenge is sent: the system does not allow them here.
 	/// </summary>
 	public void RetrieveFriendToBeatAndChallenge(string boardName, int score)
 	{
 		if (isAvailableAndAuthenticated())
 		{
 			loadedHiscoresName = boardName;
-			challengeScore = score;
 			BrateZoGameServices.singleton.retrieveScores();
 		}
 	}
@@ -110,10 +108,6 @@ public class TGameCenterWrapper : TSingleton<TGameCenterWrapper>
 					IDToolkit.singleton.loadAvatar(score.avatarUrl);
 				}
 			}
-		}
-		if (SystemAllowChallenges)
-		{
-			challengeFriends(challengeScore, 0, boardName, string.Empty);
 		}
 		if (EventRetrieveFriendsToBeatFinished != null)
 		{
