@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: wait SECONDS | tap NAME | swipe NAME DX DY | key Escape | load SCENE | pause | resume | net off|wifi|mobile | alert BUTTON | push TEXT | show | quit";
+	const string Help = "commands: wait SECONDS | tap NAME | swipe NAME DX DY | key Escape | load SCENE | minigame | pause | resume | net off|wifi|mobile | alert BUTTON | push TEXT | show | quit";
 
 	public static int Main(string[] args)
 	{
@@ -59,6 +59,13 @@ public static class Program
 					break;
 				case "load":
 					Application.LoadLevel(rest);
+					Host.Frame(false);
+					break;
+				case "minigame":
+					if (MenuGUI.instance == null)
+						Console.WriteLine("the mini game is entered from the menu");
+					else
+						MenuGUI.instance.Minigame_Action();
 					Host.Frame(false);
 					break;
 				case "pause":

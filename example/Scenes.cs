@@ -330,7 +330,7 @@ public static class Scenes
 
 	// ---- the tables ----
 
-	/// <summary>A table of cans with its HUD and buttons; the mini game adds its dialogs to the bar table.</summary>
+	/// <summary>A table of cans with its HUD and buttons; the mini game adds its dialogs to its own table.</summary>
 	static GameStatus Table(eLevelID level)
 	{
 		AddSounds();
@@ -527,7 +527,7 @@ public static class Scenes
 	static void MiniGame()
 	{
 		// The game over dialog takes the place of the table's buttons, which are put away.
-		GameStatus status = Table(eLevelID.Bar);
+		GameStatus status = Table(eLevelID.MiniGame);
 		GameGUI tableButtons = status.PointsText.transform.root.GetComponentInChildren<GameGUI>();
 		tableButtons.enabled = false;
 		status.ContinueButton.SetActive(false);

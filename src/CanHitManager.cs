@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The mini game's manager, on a bar table reported to the "minicans" board. When a run is lost it
+/// The mini game's manager, on its own table reported to the "minicans" board. When a run is lost it
 /// keeps the best run in CK3HiScore and announces the game over once; Continue starts a new run.
 /// </summary>
 public class CanHitManager : MonoBehaviour

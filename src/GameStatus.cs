@@ -296,6 +296,11 @@ public class GameStatus : MonoBehaviour
 
             PlayerPrefs.SetInt("Skin", 2);
 		}
+
+		if (LevelID == eLevelID.MiniGame)
+		{
+            PlayerPrefs.SetInt("Skin", 3);
+		}
 		
 		// The whole game runs at double speed, and every scaled timer and Invoke delay is halved
 		// in real time.
@@ -334,6 +339,11 @@ public class GameStatus : MonoBehaviour
 		if (LevelID == eLevelID.Winter)
 		{
 			reload_target = "Level 2";
+		}
+
+		if (LevelID == eLevelID.MiniGame)
+		{
+			reload_target = "MiniGame";
 		}
 
 		ExtraBallZnaczek.SetActiveRecursively(false);

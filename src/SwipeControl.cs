@@ -4,7 +4,7 @@ using UnityEngine;
 /// The table's throw input. A press on the ball picks it up and it follows the pointer sideways;
 /// the swipe of the release throws it, forward and up by the swipe's height and sideways by its
 /// width, using up one ball. Once the thrown ball has fallen off or had its time, the next is
-/// brought, at rest. Nothing is taken while GameStatus blocks the game.
+/// brought, at rest. Nothing is taken while GameStatus blocks the game or time is stopped.
 /// </summary>
 public class SwipeControl : MonoBehaviour
 {
@@ -88,7 +88,7 @@ public class SwipeControl : MonoBehaviour
 	private void Update()
 	{
 		GameStatus coStatus = GameStatus.instance;
-		if (coStatus == null || coStatus.block)
+		if (coStatus == null || coStatus.block || Time.timeScale == 0)
 		{
 			m_bHolding = false;
 			return;

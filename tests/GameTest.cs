@@ -62,5 +62,13 @@ public abstract class GameTest : IDisposable
 		return GameStatus.instance.Points_Local;
 	}
 
+	protected static void KnockAllCans()
+	{
+		foreach (GameObject go in EngineHost.Objects)
+			if (go.GetComponent<Puszka>() != null)
+				go.transform.position = new Vector3(0, -20, 0);
+		Host.Frame(false);
+	}
+
 	protected static int Count(string line) { return History.FindAll(l => l == line).Count; }
 }

@@ -238,21 +238,31 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void MiniGame_KeepsTheBestRunInTheGameOverDialogAndContinueStartsAnother()
+	public void MiniGame_StaysInItsSceneKeepsItsOwnBestRunAndContinueStartsAnother()
 	{
+		PlayerPrefs.SetInt("HighScore1", 1000);
 		ToMenu();
 		MenuGUI.instance.Minigame_Action();
 		Host.Wait(2.5f);
 		Assert.Equal("MiniGame", EngineHost.LoadedScene);
+		Assert.True(Host.Swipe("Ball", 0, 200));
+		Assert.Equal(5, GameStatus.instance.BallsNo_Local);
 		Assert.True(Host.Tap("PlayMiniGame"));
 		Host.Wait(1f);
 		Assert.Equal(2f, Time.timeScale);
+		KnockAllCans();
+		Host.Wait(2.5f);
+		Assert.Equal(2, Count("scene: MiniGame"));
+		Assert.Equal(6, GameStatus.instance.Points_Local);
+		Assert.True(Host.Tap("PlayMiniGame"));
+		Host.Wait(1f);
 		int points = LoseRun();
 		Assert.Equal(points, PlayerPrefs.GetInt("CK3HiScore"));
 		Assert.Contains("score: " + points + " on YOUR_LEADERBOARD_ID_MINICANS", History);
+		Assert.Equal(1000, PlayerPrefs.GetInt("HighScore1"));
 		Assert.True(Host.Tap("Continue"));
 		Host.Wait(2f);
-		Assert.Equal(2, Count("scene: MiniGame"));
+		Assert.Equal(3, Count("scene: MiniGame"));
 		Assert.Equal(5, GameStatus.instance.BallsNo_Local);
 	}
 

@@ -5,14 +5,6 @@ using Xunit;
 /// <summary>The rules, branches and error paths the jobs rest on.</summary>
 public class RuleTests : GameTest
 {
-	static void KnockAllCans()
-	{
-		foreach (GameObject go in EngineHost.Objects)
-			if (go.GetComponent<Puszka>() != null)
-				go.transform.position = new Vector3(0, -20, 0);
-		Host.Frame(false);
-	}
-
 	// ---- scoring, clearing and losing ----
 
 	[Theory]
