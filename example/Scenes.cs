@@ -384,7 +384,7 @@ public static class Scenes
 		buttons.GUICamera = gui;
 		GameObject client = buttons.gameObject;
 
-		// The icons sit in the screen's corners, glued there, and move down under a banner.
+		// The icons sit in the screen's corners, glued there; those at the top move down under a banner.
 		GameObject[] icons = { Button("Restart", null, Vector3.zero, 1, 1, client), Button("Menu Button", null, Vector3.zero, 1, 1, client), Quad("Mute", null, Vector3.zero, 1, 1, true) };
 		AnimButton2 mute = icons[2].AddComponent<AnimButton2>();
 		mute.client = client;
@@ -398,7 +398,8 @@ public static class Scenes
 			Vector3 spot = V(corners[i].x > 0 ? right : -right, corners[i].y > 0 ? -top : top);
 			ButtonsWlot w = Wlot(icons[i], spot, spot);
 			w.iconButton = true;
-			w.downMove = new Vector3(0, -1, 0);
+			if (corners[i].y == 0)
+				w.downMove = new Vector3(0, -1, 0);
 			icons[i].AddComponent<IconGlue>().ParentDelta = corners[i];
 		}
 		IconGlueMaster glue = Obj("Icons", root, Vector3.zero).AddComponent<IconGlueMaster>();

@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A text mesh whose text is set in code; listeners learn when its size changes with the text.
+/// A text mesh whose text is set in code; listeners learn its size when it starts and whenever it
+/// changes with the text.
 /// </summary>
 [RequireComponent(typeof(TextMesh))]
 public class LocalizationTextMesh : MonoBehaviour
@@ -23,6 +24,11 @@ public class LocalizationTextMesh : MonoBehaviour
 				EventTextSizeUpdated();
 			}
 		}
+	}
+
+	private void Start()
+	{
+		Text = Text;
 	}
 
 	public Vector3 BoundsSize

@@ -27,7 +27,8 @@ public class TDialog : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Without an animation the dialog is shown and hidden by activating its object.
+	/// Without an animation the dialog is shown and hidden by activating its object, and hiding ends
+	/// at once.
 	/// </summary>
 	public virtual bool Visible
 	{
@@ -44,6 +45,10 @@ public class TDialog : MonoBehaviour
 			else
 			{
 				gameObject.SetActive(value);
+				if (!value)
+				{
+					EvEndHiding();
+				}
 			}
 		}
 	}

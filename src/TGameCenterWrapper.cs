@@ -78,13 +78,18 @@ public class TGameCenterWrapper : TSingleton<TGameCenterWrapper>
 	}
 
 	/// <summary>
-	/// Loads the scores of the board; when they come, the friends on it are cached and their avatars
-	/// asked for. No challenge is sent: the system does not allow them here.
+	/// Loads the scores of the board; when they come, the friends on it are cached and their avatars,
+	/// and the player's own, asked for. The friends cached for another board are forgotten. No
+	/// challenge is sent: the system does not allow them here.
 	/// </summary>
 	public void RetrieveFriendToBeatAndChallenge(string boardName, int score)
 	{
 		if (isAvailableAndAuthenticated())
 		{
+			if (boardName != loadedHiscoresName)
+			{
+				cachedFriends = null;
+			}
 			loadedHiscoresName = boardName;
 			BrateZoGameServices.singleton.retrieveScores();
 		}
@@ -98,6 +103,10 @@ public class TGameCenterWrapper : TSingleton<TGameCenterWrapper>
 		}
 		cachedFriends = new List<GCFriend>();
 		string playerId = GetPlayerIdentifier();
+		if (IDToolkit.singleton != null)
+		{
+			IDToolkit.singleton.loadAvatar(BrateZoGameServices.singleton.getPlayerAvatarUri());
+		}
 		foreach (GPGScore score in scores)
 		{
 			if (score.playerId != playerId)

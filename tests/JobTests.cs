@@ -91,7 +91,7 @@ public class JobTests : GameTest
 		PlayerPrefs.SetInt("NewsVersion", 1);
 		Host.NewsVersion = 2;
 		ToMenu();
-		Assert.NotNull(Host.Find("Exclamation"));
+		Assert.True(Host.Find("Exclamation").transform.localPosition.x > 2.5f);
 		Assert.True(Host.Tap("4 Extras"));
 		Host.Wait(3f);
 		Assert.Equal(2, PlayerPrefs.GetInt("NewsVersion"));
@@ -200,6 +200,15 @@ public class JobTests : GameTest
 		Assert.Equal("To beat: 12 Bob", status.ToBeatText.text);
 		Assert.NotNull(status.ToBeatAvatar.material.mainTexture);
 		Assert.NotSame(status.ToBeatDefaultTexture, status.ToBeatAvatar.material.mainTexture);
+
+		// The winter board has no scores: the bar's friends are not shown there, the player is.
+		Application.LoadLevel("Menu");
+		Host.Wait(2f);
+		Assert.True(Host.Tap("2 Winter"));
+		Host.Wait(1.5f);
+		status = GameStatus.instance;
+		Assert.Equal("To beat: 0 Player", status.ToBeatText.text);
+		Assert.NotSame(status.ToBeatDefaultTexture, status.ToBeatAvatar.material.mainTexture);
 	}
 
 	[Fact]
@@ -215,6 +224,7 @@ public class JobTests : GameTest
 		Assert.Contains("ad: banner smartBanner at TopCenter shown", History);
 		Assert.Equal(1, PlayerPrefs.GetInt("iAds"));
 		Assert.Equal(before + new Vector3(0, -1, 0), restart.transform.localPosition);
+		Assert.True(Host.Tap("Mute"));
 	}
 
 	[Fact]

@@ -299,6 +299,18 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void DialogManager_ADialogWithoutAnAnimationEndsHidingAtOnce()
+	{
+		ToScene("MiniGame");
+		DialogManager manager = TSingleton<DialogManager>.singleton;
+		manager["StagePanel"]._DialogInOut = null;
+		manager.ShowDialog("StagePanel");
+		Assert.True(manager.HasFocus("StagePanel"));
+		manager.HideDialog("StagePanel");
+		Assert.False(manager.HasFocus("StagePanel"));
+	}
+
+	[Fact]
 	public void DialogManager_SortsTheFocusedDialogNearestTheCamera()
 	{
 		ToScene("MiniGame");
