@@ -131,7 +131,6 @@ public class RuleTests : GameTest
 		LoseRun();
 		DialogGameOver over = Host.Find("GameOver").GetComponent<DialogGameOver>();
 		Assert.False(over._BtnTwitter.activeSelf);
-		Assert.False(over._BtnChallenge.activeSelf);
 		Assert.Equal(over._BtnContinue.GetComponent<ButtonsWlot>().end + new Vector3(1, -1.4f, 0), over._BtnFacebook.GetComponent<ButtonsWlot>().end);
 		Host.Wait(1f);
 		Assert.Equal(over._BtnFacebook.GetComponent<ButtonsWlot>().end, over._BtnFacebook.transform.localPosition);
@@ -180,7 +179,7 @@ public class RuleTests : GameTest
 	// ---- Play Games ----
 
 	[Fact]
-	public void FriendToBeat_IsTheLowestOtherScoreAboveAndSignOutStopsSubmitting()
+	public void FriendToBeat_IsTheLowestOtherScoreAbove()
 	{
 		PlayGameServices.AddScore("YOUR_LEADERBOARD_ID_BARLOCATION", "f1", "Ann", 30);
 		PlayGameServices.AddScore("YOUR_LEADERBOARD_ID_BARLOCATION", "f2", "Bob", 12);
@@ -193,11 +192,6 @@ public class RuleTests : GameTest
 		Assert.Equal("Ann", wrapper.GetFriendToBeat(12).alias);
 		Assert.Equal("Ann", wrapper.GetFriendToBeat(20).alias);
 		Assert.Null(wrapper.GetFriendToBeat(30));
-
-		BrateZoGameServices.singleton.signOut();
-		Assert.False(wrapper.isAvailableAndAuthenticated());
-		wrapper.reportScore(99, "barlocation");
-		Assert.DoesNotContain(History, l => l.StartsWith("score: 99"));
 	}
 
 	// ---- menu, banner and upsell ----

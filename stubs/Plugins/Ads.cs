@@ -23,12 +23,6 @@ public static class AdMobAndroid
 	static bool s_Banner;
 	static bool s_InterstitialReady;
 
-	internal static void Reset()
-	{
-		s_Banner = false;
-		s_InterstitialReady = false;
-	}
-
 	public static void init(string publisherId) {}
 
 	public static void setTestDevices(string[] testDevices) {}

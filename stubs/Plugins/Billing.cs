@@ -9,10 +9,7 @@ public class GooglePurchase
 	public string productId;
 }
 
-public class GoogleSkuInfo
-{
-	public string productId;
-}
+public class GoogleSkuInfo {}
 
 public static class GoogleIABManager
 {
@@ -51,7 +48,7 @@ public static class GoogleIAB
 	{
 		List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
 		foreach (string sku in skus)
-			infos.Add(new GoogleSkuInfo { productId = sku });
+			infos.Add(new GoogleSkuInfo());
 		GoogleIABManager.InventoryLoaded(s_Owned.FindAll(p => Array.IndexOf(skus, p.productId) >= 0), infos);
 	}
 

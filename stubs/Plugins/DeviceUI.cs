@@ -27,12 +27,6 @@ public static class EtceteraAndroid
 	static string[] s_AlertButtons;
 	static bool s_Progress;
 
-	internal static void Reset()
-	{
-		s_AlertButtons = null;
-		s_Progress = false;
-	}
-
 	public static void showToast(string text, bool useShortDuration) { EngineHost.Record("toast", text); }
 
 	public static void showProgressDialog(string title, string message)

@@ -30,7 +30,6 @@ namespace Java
 		{
 			InstalledApps.Clear();
 			Notifications.Clear();
-			s_Initialized = false;
 		}
 
 		public static void init(object activity) { s_Initialized = activity != null; }

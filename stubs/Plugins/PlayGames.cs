@@ -47,7 +47,6 @@ public static class PlayGameServices
 
 	internal static void Reset()
 	{
-		s_SignedIn = false;
 		s_Boards.Clear();
 	}
 

@@ -13,8 +13,6 @@ public static class UrbanAirship
 
 	static bool s_Registered;
 
-	internal static void Reset() { s_Registered = false; }
-
 	static string TokenFile { get { return Path.Combine(Application.persistentDataPath, "push.token"); } }
 
 	/// <summary>This device's token: made on first use and kept.</summary>

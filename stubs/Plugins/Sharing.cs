@@ -80,14 +80,8 @@ public static class FacebookManager
 public static class FacebookAndroid
 {
 	static bool s_Session;
-	static readonly List<string> s_Permissions = new List<string>();
 
-	internal static void Reset()
-	{
-		s_Session = false;
-		s_Permissions.Clear();
-		Facebook.instance.Posts.Clear();
-	}
+	internal static void Reset() { Facebook.instance.Posts.Clear(); }
 
 	public static void init(bool printDebugOutput) {}
 
@@ -101,14 +95,12 @@ public static class FacebookAndroid
 			return;
 		}
 		s_Session = true;
-		s_Permissions.AddRange(permissions);
 		EngineHost.Record("facebook", "logged in");
 		FacebookManager.LoggedIn();
 	}
 
 	public static void reauthorizeWithPublishPermissions(string[] permissions, FacebookSessionDefaultAudience audience)
 	{
-		s_Permissions.AddRange(permissions);
 		FacebookManager.Reauthorized();
 	}
 
@@ -139,11 +131,7 @@ public static class TwitterAndroid
 	/// <summary>The tweets posted, as text and image bytes (null for none).</summary>
 	public static readonly List<KeyValuePair<string, byte[]>> Posts = new List<KeyValuePair<string, byte[]>>();
 
-	internal static void Reset()
-	{
-		s_LoggedIn = false;
-		Posts.Clear();
-	}
+	internal static void Reset() { Posts.Clear(); }
 
 	public static void init(string consumerKey, string consumerSecret) {}
 

@@ -35,18 +35,14 @@ public static class StandIns
 
 	internal static bool Online { get { return Application.internetReachability != NetworkReachability.NotReachable; } }
 
-	/// <summary>Forgets everything the stand-ins were asked, for a fresh start of the device.</summary>
+	/// <summary>Empties the lists the stand-ins keep, for a fresh start of the device; the host's relaunch gives their other statics back their first values.</summary>
 	public static void Reset()
 	{
 		s_Pending.Clear();
-		s_Dispatcher = null;
 		PlayGameServices.Reset();
 		GoogleIAB.Reset();
-		AdMobAndroid.Reset();
 		FacebookAndroid.Reset();
 		TwitterAndroid.Reset();
-		EtceteraAndroid.Reset();
-		UrbanAirship.Reset();
 		Java.idtoolkit.Reset();
 	}
 }

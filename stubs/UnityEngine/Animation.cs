@@ -35,26 +35,16 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float speed = 1f;
 		public float time;
-		public WrapMode wrapMode;
 
 		public float length { get { return clip.length; } }
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
-		public float normalizedTime
-		{
-			get { return length > 0 ? time / length : 1f; }
-			set { time = value * length; }
-		}
+		public float normalizedTime { get { return length > 0 ? time / length : 1f; } }
 
-		public float normalizedSpeed
-		{
-			get { return length > 0 ? speed / length : speed; }
-			set { speed = value * length; }
-		}
+		public float normalizedSpeed { set { speed = value * length; } }
 
 		internal AnimationState Copy(Animation owner)
 		{
-			return new AnimationState { m_Owner = owner, name = name, clip = clip, speed = speed, wrapMode = wrapMode };
+			return new AnimationState { m_Owner = owner, name = name, clip = clip, speed = speed };
 		}
 
 		/// <summary>Moves the time on, sends the events passed, and stops at the end of a clip that does not loop.</summary>
@@ -62,7 +52,7 @@ namespace UnityEngine
 		{
 			float from = time;
 			time += dt * speed;
-			WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : clip.wrapMode;
+			WrapMode mode = clip.wrapMode;
 			foreach (AnimationEvent e in clip.m_Events.ToArray())
 				if ((speed >= 0 && e.time > from && e.time <= time) || (speed < 0 && e.time < from && e.time >= time) || (from == 0 && e.time == 0 && speed > 0))
 					m_Owner.gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
@@ -109,8 +99,6 @@ namespace UnityEngine
 				this.clip = clip;
 		}
 
-		public bool isPlaying { get { return m_States.Exists(s => s.m_Enabled); } }
-
 		/// <summary>Plays the default clip.</summary>
 		public bool Play()
 		{
@@ -139,8 +127,6 @@ namespace UnityEngine
 
 		/// <summary>No blending is shown: the named state takes over at once.</summary>
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-
-		public void CrossFade(string animation) { Play(animation); }
 
 		public void Stop()
 		{
@@ -223,12 +209,6 @@ namespace UnityEngine
 
 		public void Stop() { m_Playing = false; }
 
-		internal override void Cloned()
-		{
-			m_Playing = false;
-			m_Woken = false;
-		}
-
 		internal static void Step(float realSeconds)
 		{
 			foreach (GameObject go in Engine.Objects.ToArray())
@@ -268,7 +248,7 @@ namespace UnityEngine
 
 	/// <summary>
 	/// A Java object: calls go to the stand-in class named as the Java class (without its package) in
-	/// the namespace Java, looked up in the loaded assemblies (and those they reference).
+	/// the namespace Java, looked up in the loaded assemblies.
 	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
@@ -286,20 +266,12 @@ namespace UnityEngine
 		static Type Lookup(string javaName)
 		{
 			string className = "Java." + javaName.Substring(javaName.LastIndexOf('.') + 1);
-			for (int pass = 0; pass < 2; pass++)
-				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-				{
-					Type t = a.GetType(className);
-					if (t != null)
-						return t;
-					if (pass == 1)
-						foreach (AssemblyName r in a.GetReferencedAssemblies())
-						{
-							t = Assembly.Load(r).GetType(className);
-							if (t != null)
-								return t;
-						}
-				}
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = a.GetType(className);
+				if (t != null)
+					return t;
+			}
 			throw new Exception("java.lang.ClassNotFoundException: " + javaName);
 		}
 

@@ -118,7 +118,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the named method of the behaviour, if it has one; an exception is logged, as the engine does.</summary>
-		internal static bool Call(MonoBehaviour mb, string name, object value)
+		internal static void Call(MonoBehaviour mb, string name, object value)
 		{
 			MethodInfo m = value != null ? Find(mb.GetType(), name, 1) : null;
 			object[] args = null;
@@ -127,7 +127,7 @@ namespace UnityEngine
 			else
 				m = Find(mb.GetType(), name, 0);
 			if (m == null)
-				return false;
+				return;
 			try
 			{
 				m.Invoke(mb, args);
@@ -136,19 +136,16 @@ namespace UnityEngine
 			{
 				Debug.LogException(e.InnerException);
 			}
-			return true;
 		}
 
-		internal static bool Send(GameObject go, string name, object value)
+		internal static void Send(GameObject go, string name, object value)
 		{
-			bool received = false;
 			foreach (Component c in go.m_Components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if ((object)mb != null && !mb.m_Destroyed)
-					received |= Call(mb, name, value);
+					Call(mb, name, value);
 			}
-			return received;
 		}
 
 		internal static void ScheduleDestroy(Object o, float t)
@@ -177,16 +174,6 @@ namespace UnityEngine
 					parent.m_Children.Remove(go.transform);
 				return;
 			}
-			Component comp = o as Component;
-			if ((object)comp != null)
-			{
-				if (!(comp is Transform))
-				{
-					DestroyComponent(comp);
-					comp.gameObject.m_Components.Remove(comp);
-				}
-				return;
-			}
 			o.m_Destroyed = true;
 		}
 
@@ -212,11 +199,7 @@ namespace UnityEngine
 
 		internal static Object Clone(Object original, Vector3? position, Quaternion rotation)
 		{
-			GameObject src = original as GameObject;
-			if ((object)src == null && original is Component)
-				src = ((Component)original).gameObject;
-			if ((object)src == null)
-				return original.CloneAsset();
+			GameObject src = (GameObject)original;
 
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			bool wasCloning = s_Cloning;
@@ -240,7 +223,7 @@ namespace UnityEngine
 			copy.transform.m_LocalPosition = position.HasValue ? position.Value : src.transform.position;
 			copy.transform.m_LocalRotation = position.HasValue ? rotation : src.transform.rotation;
 			Refresh(copy);
-			return original is Component ? (Object)map[original] : copy;
+			return copy;
 		}
 
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map)
@@ -290,17 +273,7 @@ namespace UnityEngine
 		static object Remap(object value, Dictionary<object, object> map)
 		{
 			object mapped;
-			if (value is Object && map.TryGetValue(value, out mapped))
-				return mapped;
-			Array array = value as Array;
-			if (array != null && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
-			{
-				Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
-				for (int i = 0; i < array.Length; i++)
-					copy.SetValue(Remap(array.GetValue(i), map), i);
-				return copy;
-			}
-			return value;
+			return value is Object && map.TryGetValue(value, out mapped) ? mapped : value;
 		}
 
 		// ---- invokes and coroutines ----

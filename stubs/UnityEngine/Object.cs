@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 
 	public class Object
 	{
@@ -34,13 +34,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && m_Destroyed); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
-		internal virtual Object CloneAsset()
-		{
-			Object copy = (Object)MemberwiseClone();
-			copy.m_Destroyed = false;
-			return copy;
-		}
 
 		/// <summary>Destroyed at the end of this frame.</summary>
 		public static void Destroy(Object o) { Destroy(o, 0f); }
@@ -69,7 +62,7 @@ namespace UnityEngine
 			return Engine.Clone(original, position, rotation);
 		}
 
-		/// <summary>The active components of the type (or the active game objects) in the loaded scenes.</summary>
+		/// <summary>The active components of the type in the loaded scenes.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -77,8 +70,6 @@ namespace UnityEngine
 			{
 				if (!go.activeInHierarchy)
 					continue;
-				if (type.IsInstanceOfType(go))
-					found.Add(go);
 				foreach (Component c in go.m_Components)
 					if (type.IsInstanceOfType(c) && !c.m_Destroyed)
 						found.Add(c);
@@ -98,7 +89,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") {}
 
 		public GameObject(string name)
 		{
@@ -123,8 +113,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Reads whether the object is active in the scene; setting it sets its own flag.</summary>
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		/// <summary>Whether the object is active in the scene.</summary>
+		public bool active { get { return activeInHierarchy; } }
 
 		public void SetActive(bool value)
 		{
@@ -203,34 +193,23 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		/// <summary>Calls the named method on each behaviour of this object, when the object is active.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool received = activeInHierarchy && Engine.Send(this, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			if (activeInHierarchy)
+				Engine.Send(this, methodName, value);
 		}
 
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		/// <summary>Calls the named method on each behaviour of this object and the active objects under it.</summary>
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool received = false;
 			if (activeInHierarchy)
 				foreach (Transform t in m_Transform.Walk())
 					if (t.gameObject.activeInHierarchy)
-						received |= Engine.Send(t.gameObject, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+						Engine.Send(t.gameObject, methodName, value);
 		}
 	}
 
@@ -242,26 +221,20 @@ namespace UnityEngine
 		public Transform transform { get { return m_GameObject.transform; } }
 
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
 		/// <summary>Whether its game object is active.</summary>
-		public bool active { get { return m_GameObject.active; } set { m_GameObject.active = value; } }
+		public bool active { get { return m_GameObject.active; } }
 
 		public Renderer renderer { get { return m_GameObject.renderer; } }
 		public Collider collider { get { return m_GameObject.collider; } }
 		public Rigidbody rigidbody { get { return m_GameObject.rigidbody; } }
 		public Animation animation { get { return m_GameObject.animation; } }
 		public AudioSource audio { get { return m_GameObject.audio; } }
-		public Light light { get { return m_GameObject.light; } }
-		public Camera camera { get { return m_GameObject.camera; } }
 
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return m_GameObject.GetComponentsInChildren<T>(); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
 
 		/// <summary>Copies what a copy made by Instantiate must not share with its original.</summary>
 		internal virtual void Cloned() {}
@@ -312,7 +285,7 @@ namespace UnityEngine
 		internal readonly List<Transform> m_Children = new List<Transform>();
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
+		public Quaternion localRotation { set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
 		public Transform root
@@ -362,7 +335,6 @@ namespace UnityEngine
 			set { m_LocalRotation = (object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 

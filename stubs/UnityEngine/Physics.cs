@@ -8,16 +8,12 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		internal bool m_Enabled = true;
-
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-
-		internal bool Live { get { return m_Enabled && !m_Destroyed && gameObject.activeInHierarchy; } }
+		internal bool Live { get { return !m_Destroyed && gameObject.activeInHierarchy; } }
 
 		/// <summary>The world-aligned box around the collider.</summary>
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
-		/// <summary>Whether the ray meets this collider within maxDistance; a disabled or inactive one is never met.</summary>
+		/// <summary>Whether the ray meets this collider within maxDistance; an inactive one is never met.</summary>
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
@@ -25,7 +21,6 @@ namespace UnityEngine
 			if (!Live || !Intersect(ray, out distance) || distance > maxDistance)
 				return false;
 			hitInfo.distance = distance;
-			hitInfo.point = ray.GetPoint(distance);
 			hitInfo.collider = this;
 			return true;
 		}
@@ -75,7 +70,6 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
 		internal float WorldRadius
@@ -87,11 +81,11 @@ namespace UnityEngine
 			}
 		}
 
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * WorldRadius * 2f); } }
+		public override Bounds bounds { get { return new Bounds(transform.position, Vector3.one * WorldRadius * 2f); } }
 
 		internal override bool Intersect(Ray ray, out float distance)
 		{
-			Vector3 oc = ray.origin - transform.TransformPoint(center);
+			Vector3 oc = ray.origin - transform.position;
 			float r = WorldRadius;
 			float b = Vector3.Dot(oc, ray.direction);
 			float c = oc.sqrMagnitude - r * r;
@@ -108,7 +102,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public float mass = 1f;
-		public float drag;
 		public float angularDrag = 0.05f;
 		public float maxAngularVelocity = 7f;
 		public Vector3 velocity;
@@ -206,7 +199,6 @@ namespace UnityEngine
 				rb.velocity += rb.m_Force * (ForceTime / Math.Max(rb.mass, 1e-4f));
 				rb.m_Force = Vector3.zero;
 				rb.velocity += gravity * dt;
-				rb.velocity *= Math.Max(0f, 1f - rb.drag * dt);
 				rb.transform.position += rb.velocity * dt;
 			}
 

@@ -21,8 +21,8 @@ namespace UnityEngine
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
 		public RenderTexture targetTexture;
 
-		public float near { get { return nearClipPlane; } set { nearClipPlane = value; } }
-		public float far { get { return farClipPlane; } set { farClipPlane = value; } }
+		public float near { get { return nearClipPlane; } }
+		public float far { get { return farClipPlane; } }
 		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
@@ -92,7 +92,7 @@ namespace UnityEngine
 		internal bool m_Enabled = true;
 		internal Material m_Material;
 
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public bool enabled { set { m_Enabled = value; } }
 
 		/// <summary>This renderer's own copy of its material, made when first asked for.</summary>
 		public Material material
@@ -103,7 +103,6 @@ namespace UnityEngine
 					m_Material = new Material();
 				return m_Material;
 			}
-			set { m_Material = value; }
 		}
 
 		internal override void Cloned()
@@ -285,7 +284,7 @@ namespace UnityEngine
 				}
 		}
 
-		/// <summary>Reads an 8-bit RGB or RGBA PNG file; false, and the texture unchanged, for anything else.</summary>
+		/// <summary>Reads a PNG file as EncodeToPNG writes it; false, and the texture unchanged, for anything else.</summary>
 		public bool LoadImage(byte[] data)
 		{
 			try
@@ -372,7 +371,7 @@ namespace UnityEngine
 			for (int i = 0; i < 8; i++)
 				if (data[i] != Signature[i])
 					return false;
-			int pos = 8, width = 0, height = 0, channels = 0;
+			int pos = 8, width = 0, height = 0;
 			MemoryStream idat = new MemoryStream();
 			while (pos + 8 <= data.Length)
 			{
@@ -382,9 +381,7 @@ namespace UnityEngine
 				{
 					width = BigEndian(data, pos + 8);
 					height = BigEndian(data, pos + 12);
-					int depth = data[pos + 16], colorType = data[pos + 17], interlace = data[pos + 20];
-					channels = colorType == 2 ? 3 : colorType == 6 ? 4 : 0;
-					if (depth != 8 || channels == 0 || interlace != 0)
+					if (data[pos + 16] != 8 || data[pos + 17] != 6 || data[pos + 20] != 0)
 						return false;
 				}
 				else if (type == "IDAT")
@@ -396,25 +393,17 @@ namespace UnityEngine
 			using (ZLibStream z = new ZLibStream(idat, CompressionMode.Decompress))
 				z.CopyTo(raw);
 			byte[] rows = raw.ToArray();
-			int stride = width * channels;
-			byte[] prev = new byte[stride], cur = new byte[stride];
+			int stride = width * 4 + 1;
 			Color[] pixels = new Color[width * height];
 			for (int y = 0; y < height; y++)
 			{
-				int filter = rows[y * (stride + 1)];
-				Array.Copy(rows, y * (stride + 1) + 1, cur, 0, stride);
-				for (int i = 0; i < stride; i++)
-				{
-					int a = i >= channels ? cur[i - channels] : 0, b = prev[i], c = i >= channels ? prev[i - channels] : 0;
-					int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
-					int add = filter == 1 ? a : filter == 2 ? b : filter == 3 ? (a + b) / 2 : filter == 4 ? (pa <= pb && pa <= pc ? a : pb <= pc ? b : c) : 0;
-					cur[i] = (byte)(cur[i] + add);
-				}
+				if (rows[y * stride] != 0)
+					return false;
 				for (int x = 0; x < width; x++)
-					pixels[(height - 1 - y) * width + x] = new Color(cur[x * channels] / 255f, cur[x * channels + 1] / 255f, cur[x * channels + 2] / 255f, channels == 4 ? cur[x * channels + 3] / 255f : 1f);
-				byte[] swap = prev;
-				prev = cur;
-				cur = swap;
+				{
+					int i = y * stride + 1 + x * 4;
+					pixels[(height - 1 - y) * width + x] = new Color(rows[i] / 255f, rows[i + 1] / 255f, rows[i + 2] / 255f, rows[i + 3] / 255f);
+				}
 			}
 			texture.Resize(width, height);
 			texture.SetPixels(pixels);

@@ -104,13 +104,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Loads the scene at the end of this frame.</summary>
-		public static void LoadLevel(int index) { Engine.RequestLevel(index); }
-
 		public static void LoadLevel(string name) { Engine.RequestLevel(Engine.LevelIndex(name)); }
 
 		public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLevel(index); }
-
-		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLevel(Engine.LevelIndex(name)); }
 
 		public static void OpenURL(string url) { EngineHost.Record("url", url); }
 
@@ -197,8 +193,8 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end) {}
 	}
 
-	/// <summary>A download: a file address is read from disk, any other one is asked of the host; it is done by the next frame.</summary>
-	public class WWW : IDisposable
+	/// <summary>A download asked of the host; it is done by the next frame.</summary>
+	public class WWW
 	{
 		readonly string m_Url;
 		byte[] m_Bytes;
@@ -212,24 +208,14 @@ namespace UnityEngine
 			if (m_Loaded)
 				return;
 			m_Loaded = true;
-			try
-			{
-				if (m_Url.StartsWith("file://"))
-					m_Bytes = File.ReadAllBytes(new Uri(m_Url).LocalPath);
-				else if (Application.internetReachability == NetworkReachability.NotReachable)
-					m_Error = "Could not resolve host";
-				else
-					m_Bytes = EngineHost.Web != null ? EngineHost.Web(m_Url) : null;
-			}
-			catch (IOException e)
-			{
-				m_Error = e.Message;
-			}
+			if (Application.internetReachability == NetworkReachability.NotReachable)
+				m_Error = "Could not resolve host";
+			else
+				m_Bytes = EngineHost.Web != null ? EngineHost.Web(m_Url) : null;
 			if (m_Bytes == null && m_Error == null)
 				m_Error = "404 Not Found";
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { Load(); return true; } }
 		public string error { get { Load(); return m_Error; } }
 		public byte[] bytes { get { Load(); return m_Bytes ?? new byte[0]; } }
@@ -244,8 +230,6 @@ namespace UnityEngine
 				return t;
 			}
 		}
-
-		public void Dispose() {}
 	}
 }
 
