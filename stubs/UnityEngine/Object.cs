@@ -89,7 +89,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-
 		public GameObject(string name)
 		{
 			this.name = name;
