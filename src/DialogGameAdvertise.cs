@@ -231,7 +231,11 @@ public class DialogGameAdvertise : TDialog
 
 		if(m_bGameIsOut)
 		{
+#if UNITY_ANDROID
 			Application.OpenURL(_URLGameIsOutAndroid);
+#else
+			Application.OpenURL(_URLGameIsOut);
+#endif
 		}
 		else
 		{

@@ -242,10 +242,10 @@ public class DialogGameOver : TDialog
             vOffset = new Vector3(0, 1, 0); 
         }
 
-		// Start and end are changed in place, so the continue button moves up one more unit on
-		// every game over that shows all three buttons.
-		coBtnWlot1.start += vOffset;
-		coBtnWlot1.end += vOffset;
+		// Start and end come from the slot saved in Awake, so the offset does not add up over
+		// game overs.
+		coBtnWlot1.start = m_tSlots[0]._StartPos + vOffset;
+		coBtnWlot1.end = m_tSlots[0]._EndPos + vOffset;
 
 		Vector3 vPosCurrent1 = coBtnWlot1.start;
 		Vector3 vPosCurrent2 = coBtnWlot1.end;

@@ -26,7 +26,7 @@ public class DialogGamePromoCK3 : TDialog
     private string m_strNameLastBtnPressed = string.Empty;
 
 	/// <summary>
-	/// Always true, so both link buttons open _URLGameIsOutAndroid.
+	/// Always true, so both link buttons open the game-is-out link (_URLGameIsOutAndroid on Android).
 	/// </summary>
 	private bool m_bGameIsOut = true;
 	private bool m_bSliderEnabled = false;
@@ -189,7 +189,11 @@ public class DialogGamePromoCK3 : TDialog
 
 		if(m_bGameIsOut)
 		{
+#if UNITY_ANDROID
 			Application.OpenURL(_URLGameIsOutAndroid);
+#else
+			Application.OpenURL(_URLGameIsOut);
+#endif
 		}
 		else
 		{

@@ -135,9 +135,9 @@ public class DialogMainMenu : MonoBehaviour
 	{
 		if (show > 0)
 		{
-			// Banner numbers are 1-based; 0 and below clamp to the first entry. The upper bound is
-			// _Banners.Length, so a number above the count indexes past the array.
-			int num = Mathf.Clamp(Container.SelectedBanner - 1, 0, _Banners.Length);
+			// Banner numbers are 1-based; 0 and below clamp to the first entry, a number above the
+			// count to the last.
+			int num = Mathf.Clamp(Container.SelectedBanner - 1, 0, _Banners.Length - 1);
 			BannerData bannerData = _Banners[num];
 			Container.instance.PromoBanner.renderer.material.SetTexture("_MainTex", bannerData._Texture);
 			Container.instance.PromoBanner.renderer.material.SetTextureOffset("_MainTex", bannerData._TextureOffset);
@@ -165,7 +165,7 @@ public class DialogMainMenu : MonoBehaviour
 
 	private void EvPromoBannerPressed()
 	{
-		int num = Mathf.Clamp(Container.SelectedBanner - 1, 0, _Banners.Length);
+		int num = Mathf.Clamp(Container.SelectedBanner - 1, 0, _Banners.Length - 1);
 		BannerData bannerData = _Banners[num];
 		Application.OpenURL(bannerData._URLGameAndroid);
 		// Fade-out must start while freeze is still true; clearing it first would deactivate the

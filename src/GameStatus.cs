@@ -949,7 +949,7 @@ public class GameStatus : MonoBehaviour
 		BallsText.IconID = 5-BallsNo_Local;
 		
 		PointsText.text = Points_Local.ToString();
-        HighScoreText.text = string.Format(orginal_higscore_text,  HighScore.ToString());
+        HighScoreText.text = string.Format(orginal_higscore_text,  HighScore_Local.ToString());
 		
 		if (update_hiscore)
 			UpdateRecordToBeat(false);

@@ -351,8 +351,8 @@ public class TGameCenterWrapper : TSingleton<TGameCenterWrapper>
 				using (MemoryStream ms = new MemoryStream())
 				{
 					xs.Serialize(ms, value);
-					// ASCII turns any non-ASCII character into '?'.
-					d = Encoding.ASCII.GetString(ms.ToArray());
+					// The serializer writes UTF-8; reading it as UTF-8 keeps non-ASCII characters.
+					d = Encoding.UTF8.GetString(ms.ToArray());
 					//It jumps throw the <Something> in the begining
 					int p = d.IndexOfAny(new char[] {'<'});
 					// Anything before the first '<', such as a byte order mark, is cut off so the

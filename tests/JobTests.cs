@@ -56,10 +56,15 @@ public class JobTests : GameTest
 	[Fact]
 	public void PromoBanner_TappedOpensItsGameAndFadesOut()
 	{
+		// A menu with fewer banners than the number picked shows and opens its last one.
+		while (EngineHost.LoadedScene != "Menu")
+			Host.Frame(false);
+		DialogMainMenu menu = (DialogMainMenu)UnityEngine.Object.FindObjectsOfType(typeof(DialogMainMenu))[0];
+		menu._Banners = new DialogMainMenu.BannerData[] { menu._Banners[0] };
 		Host.Wait(4.5f);
 		Assert.InRange(Container.SelectedBanner, 2, 4);
 		Assert.True(Host.Tap("PromoBanner"));
-		Assert.Contains("url: market://details?id=game.promo" + Container.SelectedBanner, History);
+		Assert.Contains("url: market://details?id=game.promo1", History);
 		Host.Wait(1f);
 		Assert.Null(Host.Find("BannerAnim"));
 		Assert.False(BlackStrip.freeze);
@@ -133,6 +138,7 @@ public class JobTests : GameTest
 		Assert.True(status.CansKnocked_Local > 0);
 		Assert.Equal(3 * status.CansKnocked_Local, status.Points_Local);
 		Assert.Equal(status.Points_Local.ToString(), status.PointsText.text);
+		Assert.Equal("Record: " + status.Points_Local, status.HighScoreText.text);
 		Assert.Null(Host.Find("TutorialArrow"));
 	}
 
@@ -315,11 +321,11 @@ public class JobTests : GameTest
 	[Fact]
 	public void SavedObjects_KeptAsXmlAreReadBackAndUnreadableOnesRemoved()
 	{
-		TGameCenterWrapper.GCFriend friend = new TGameCenterWrapper.GCFriend { id = "f1", alias = "Ann", _Value = 30 };
+		TGameCenterWrapper.GCFriend friend = new TGameCenterWrapper.GCFriend { id = "f1", alias = "Zo\u00eb", _Value = 30 };
 		TGameCenterWrapper.SetObject("Friend", friend);
 		Assert.StartsWith("<?xml", PlayerPrefs.GetString("Friend"));
 		TGameCenterWrapper.GCFriend read = (TGameCenterWrapper.GCFriend)TGameCenterWrapper.GetObject("Friend", typeof(TGameCenterWrapper.GCFriend));
-		Assert.Equal("Ann", read.alias);
+		Assert.Equal("Zo\u00eb", read.alias);
 		Assert.Equal(30, read._Value);
 
 		PlayerPrefs.SetString("Friend", "<GCFriend><id>");
