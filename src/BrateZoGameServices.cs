@@ -40,6 +40,7 @@ public class BrateZoGameServices : MonoBehaviourGUI
             initialized = false;
         } else {
             Destroy (gameObject);
+            return;
         }
 
         gpgAchievementsDict = new Dictionary<string, GPGAchievementMetadata> ();

@@ -191,8 +191,7 @@ public class DialogFadeInOut : DialogInOut
 	{
 		if(bVisible)
 		{
-			// This evaluates the curve twice: SetBlend evaluates _Animation again on this result.
-			SetBlend(_Animation.Evaluate(1));
+			SetBlend(1.0f);
         	m_eState = EState.ACTIVE_GLOW;
 			gameObject.SetActive(true);
 			m_fTimer = _FadeInOutTime;

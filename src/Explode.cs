@@ -34,8 +34,8 @@ public class Explode : MonoBehaviour {
 	
 	void OnCollisionEnter(Collision collision)
 	{
-		// The boom flag makes a bomb go off once; it is set only after the coroutine's yield, so a
-		// second hit in the same frame can still start another run.
+		// The boom flag makes a bomb go off once; it is set before the coroutine's yield, so a
+		// second hit in the same frame does not start another run.
 		if (!boom && collision.gameObject.tag == "ball")
 		{
 			StartCoroutine(Bum());
@@ -45,6 +45,8 @@ public class Explode : MonoBehaviour {
 	[ContextMenu("Bum")]
 	IEnumerator Bum()
 	{
+		boom = true;
+		
 		// Every rigidbody within radius 5 gets the push, except this bomb itself.
 		Collider[] colliders = Physics.OverlapSphere (transform.position, 5);
 		for (int i = 0; i != colliders.Length; i++)
@@ -70,8 +72,6 @@ public class Explode : MonoBehaviour {
 		transform.position = new Vector3(20,-10, 0);
 		
 		light.animation.Play();
-		
-		boom = true;
 	}
 	
 	
