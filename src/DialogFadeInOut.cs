@@ -37,7 +37,7 @@ public class DialogFadeInOut : DialogInOut
 	{
 		get
 		{
-			return !(m_eState == EState.HIDE_GLOW);
+			return m_eState != EState.HIDE_GLOW;
 		}
 		set
 		{

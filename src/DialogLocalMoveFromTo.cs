@@ -44,7 +44,7 @@ public class DialogLocalMoveFromTo : DialogInOut
 		{
 			if (value)
 			{
-				base.gameObject.SetActive(true);
+				gameObject.SetActive(true);
 				// Reversing mid-slide keeps m_fTimer, so the dialog turns back from where it is
 				// instead of jumping to an end.
 				if (m_eState == EState.HIDE || m_eState == EState.MOVE_OUT)
@@ -69,7 +69,7 @@ public class DialogLocalMoveFromTo : DialogInOut
 
 	private void Awake()
 	{
-		m_COTransform = base.transform;
+		m_COTransform = transform;
 		// Cached once in Awake; changing _PositionFrom or _PositionTo later has no effect on
 		// SetPos until this is recomputed.
 		m_vDir = _PositionTo - _PositionFrom;
@@ -146,14 +146,14 @@ public class DialogLocalMoveFromTo : DialogInOut
 		{
 			SetPos(1f);
 			m_eState = EState.ACTIVE;
-			base.gameObject.SetActive(true);
+			gameObject.SetActive(true);
 			m_fTimer = _MoveTime;
 		}
 		else
 		{
 			SetPos(0f);
 			m_eState = EState.HIDE;
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			m_fTimer = 0f;
 		}
 	}
@@ -166,24 +166,24 @@ public class DialogLocalMoveFromTo : DialogInOut
 	[ContextMenu("Save Vector From")]
 	public void SaveVectorFrom()
 	{
-		_PositionFrom = base.transform.localPosition;
+		_PositionFrom = transform.localPosition;
 	}
 
 	[ContextMenu("Set Vector From")]
 	public void SetVectorFrom()
 	{
-		base.transform.localPosition = _PositionFrom;
+		transform.localPosition = _PositionFrom;
 	}
 
 	[ContextMenu("Save Vector To")]
 	public void SaveVectorTo()
 	{
-		_PositionTo = base.transform.localPosition;
+		_PositionTo = transform.localPosition;
 	}
 
 	[ContextMenu("Set Vector To")]
 	public void SetVectorTo()
 	{
-		base.transform.localPosition = _PositionTo;
+		transform.localPosition = _PositionTo;
 	}
 }

@@ -69,7 +69,7 @@ public class DialogMainMenu : MonoBehaviour
 		m_vExclamationMarkInitPos = _ExclamationMark.localPosition;
 		EvBtnInAppPressed();
 		_TextNews.EventTextSizeUpdated += EvNewsTextSizeUpdated;
-		UnityEngine.Object.Destroy(_IAP_IOS);
+		Destroy(_IAP_IOS);
 		// Re-registered here and on every resume so push registration follows the app returning to
 		// the foreground.
 		EtceteraWrapper.RegisterAgainToUrbanAirShip();
@@ -137,19 +137,19 @@ public class DialogMainMenu : MonoBehaviour
 		{
 			// Banner numbers are 1-based; 0 and below clamp to the first entry, a number above the
 			// count to the last.
-			int num = Mathf.Clamp(Container.SelectedBanner - 1, 0, _Banners.Length - 1);
-			BannerData bannerData = _Banners[num];
+			int nBanner = Mathf.Clamp(Container.SelectedBanner - 1, 0, _Banners.Length - 1);
+			BannerData bannerData = _Banners[nBanner];
 			Container.instance.PromoBanner.renderer.material.SetTexture("_MainTex", bannerData._Texture);
 			Container.instance.PromoBanner.renderer.material.SetTextureOffset("_MainTex", bannerData._TextureOffset);
 			Container.instance.PromoBanner.renderer.material.SetTextureScale("_MainTex", bannerData._TextureScale);
 			// freeze marks the banner as shown; ShowBanner(0) only plays the fade-out while it is
 			// set, otherwise it just deactivates.
 			BlackStrip.freeze = true;
-			foreach (AnimationState item in BannerAnim.animation)
+			foreach (AnimationState state in BannerAnim.animation)
 			{
 				// Multiplies the current speed, so each showing makes the clips five times faster
 				// than the previous one.
-				item.speed *= 5f;
+				state.speed *= 5f;
 			}
 			BannerAnim.animation.Play("BannerFadeIn");
 		}
@@ -165,8 +165,8 @@ public class DialogMainMenu : MonoBehaviour
 
 	private void EvPromoBannerPressed()
 	{
-		int num = Mathf.Clamp(Container.SelectedBanner - 1, 0, _Banners.Length - 1);
-		BannerData bannerData = _Banners[num];
+		int nBanner = Mathf.Clamp(Container.SelectedBanner - 1, 0, _Banners.Length - 1);
+		BannerData bannerData = _Banners[nBanner];
 		Application.OpenURL(bannerData._URLGameAndroid);
 		// Fade-out must start while freeze is still true; clearing it first would deactivate the
 		// banner at once instead of fading.

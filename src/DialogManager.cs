@@ -53,7 +53,7 @@ public class DialogManager : TSingleton<DialogManager>
 		base.Awake();
 		// Only the surviving singleton registers dialogs; a duplicate manager leaves its list
 		// untouched.
-		if (!(TSingleton<DialogManager>.singleton == this))
+		if (singleton != this)
 		{
 			return;
 		}
@@ -193,7 +193,7 @@ public class DialogManager : TSingleton<DialogManager>
 
 	public void EvKeyBackPressed()
 	{
-		if ((bool)m_coFocusDialog && m_coFocusDialog.IsActive)
+		if (m_coFocusDialog && m_coFocusDialog.IsActive)
 		{
 			m_coFocusDialog.EvKeyESCPressed();
 		}
@@ -203,7 +203,7 @@ public class DialogManager : TSingleton<DialogManager>
 	{
 		m_vOpenedDialogs.Remove(m_vDialogs[strDialogName]);
 		// Only losing the focused dialog moves focus, to the most recent remaining open dialog.
-		if (!(m_coFocusDialog != null) || !(m_vDialogs[strDialogName] == m_coFocusDialog))
+		if (m_coFocusDialog == null || m_vDialogs[strDialogName] != m_coFocusDialog)
 		{
 			return;
 		}
@@ -217,7 +217,7 @@ public class DialogManager : TSingleton<DialogManager>
 	public bool EvMouseButtonDown(int nID, Vector3 vPos)
 	{
 		// A modal focus takes every press, even ones outside it, and reports them handled.
-		if ((bool)m_coFocusDialog && m_coFocusDialog.IsModal)
+		if (m_coFocusDialog && m_coFocusDialog.IsModal)
 		{
 			m_coFocusDialog.EvMouseButtonDown(nID, vPos, _Camera);
 			return true;
@@ -228,10 +228,10 @@ public class DialogManager : TSingleton<DialogManager>
 		// are ignored.
 		if (Physics.Raycast(ray, out hitInfo, float.PositiveInfinity, 1 << _DialogLayer))
 		{
-			TDialog component = hitInfo.transform.GetComponent<TDialog>();
-			if ((bool)component && component.IsActive)
+			TDialog coDialog = hitInfo.transform.GetComponent<TDialog>();
+			if (coDialog && coDialog.IsActive)
 			{
-				SetFocusOn(component);
+				SetFocusOn(coDialog);
 				m_coFocusDialog.EvMouseButtonDown(nID, vPos, _Camera);
 				return true;
 			}
@@ -242,7 +242,7 @@ public class DialogManager : TSingleton<DialogManager>
 
 	public bool EvMouseButtonUp(int nID, Vector3 vPos, bool bClicked)
 	{
-		if ((bool)m_coFocusDialog)
+		if (m_coFocusDialog)
 		{
 			if (bClicked)
 			{
@@ -256,7 +256,7 @@ public class DialogManager : TSingleton<DialogManager>
 
 	public bool EvMouseButton(int nID, Vector3 vPos)
 	{
-		if ((bool)m_coFocusDialog)
+		if (m_coFocusDialog)
 		{
 			m_coFocusDialog.EvMouseButton(nID, vPos, _Camera);
 			return true;
@@ -266,16 +266,16 @@ public class DialogManager : TSingleton<DialogManager>
 
 	private void SetFocusOn(TDialog coDialog)
 	{
-		if (!(m_coFocusDialog != coDialog))
+		if (m_coFocusDialog == coDialog)
 		{
 			return;
 		}
-		if ((bool)m_coFocusDialog)
+		if (m_coFocusDialog)
 		{
 			m_coFocusDialog.EvLostFocus();
 		}
 		m_coFocusDialog = coDialog;
-		if ((bool)m_coFocusDialog)
+		if (m_coFocusDialog)
 		{
 			m_coFocusDialog.EvGotFocus();
 			print("Ustawilem focus -> " + m_coFocusDialog.name);
@@ -298,30 +298,30 @@ public class DialogManager : TSingleton<DialogManager>
 		// Splits the view depth into Count+2 slices and places dialog i at far minus (i+2) slices,
 		// e.g. near 0, far 100, 3 dialogs: z at 60, 40, 20 in front of the camera, the last
 		// nearest. Only z changes, using the forward z component.
-		float num = (_Camera.far - _Camera.near) / (float)(m_vOpenedDialogs.Count + 2);
-		Vector3 vector;
+		float fSliceDepth = (_Camera.far - _Camera.near) / (m_vOpenedDialogs.Count + 2);
+		Vector3 vPos;
 		Vector3 cameraPosition = _Camera.transform.position;
 		for (int i = 0; i < m_vOpenedDialogs.Count; i++)
 		{
-			vector = m_vOpenedDialogs[i].transform.position;
-			vector.z = (_Camera.transform.forward * (_Camera.far - (float)(i + 2) * num)).z + cameraPosition.z;
-			m_vOpenedDialogs[i].transform.position = vector;
+			vPos = m_vOpenedDialogs[i].transform.position;
+			vPos.z = (_Camera.transform.forward * (_Camera.far - (i + 2) * fSliceDepth)).z + cameraPosition.z;
+			m_vOpenedDialogs[i].transform.position = vPos;
 		}
 	}
 
 	private void DialogSort()
 	{
-		float num = (_Camera.far - _Camera.near) / (float)(m_vOpenedDialogs.Count + 2);
-		Vector3 vector;
+		float fSliceDepth = (_Camera.far - _Camera.near) / (m_vOpenedDialogs.Count + 2);
+		Vector3 vPos;
 		for (int i = 0; i < m_vOpenedDialogs.Count; i++)
 		{
 			// Keeps each dialog's screen position but moves it along the camera's forward axis to
 			// its slot depth.
-			vector = _Camera.WorldToScreenPoint(m_vOpenedDialogs[i].transform.position);
-			vector.z = 0f;
-			vector = _Camera.ScreenToWorldPoint(vector);
-			vector += _Camera.transform.forward * (_Camera.far - (float)(i + 2) * num);
-			m_vOpenedDialogs[i].transform.position = vector;
+			vPos = _Camera.WorldToScreenPoint(m_vOpenedDialogs[i].transform.position);
+			vPos.z = 0f;
+			vPos = _Camera.ScreenToWorldPoint(vPos);
+			vPos += _Camera.transform.forward * (_Camera.far - (i + 2) * fSliceDepth);
+			m_vOpenedDialogs[i].transform.position = vPos;
 		}
 	}
 }

@@ -40,7 +40,7 @@ public class DialogMoveFromTo : DialogInOut
 		{
 			if (value)
 			{
-				base.gameObject.SetActive(true);
+				gameObject.SetActive(true);
 				if (m_eState == EState.HIDE || m_eState == EState.MOVE_OUT)
 				{
 					m_eState = EState.MOVE_IN;
@@ -63,7 +63,7 @@ public class DialogMoveFromTo : DialogInOut
 
 	private void Awake()
 	{
-		m_COTransform = base.transform;
+		m_COTransform = transform;
 		// Cached once; later edits to either end position are not picked up by SetPos.
 		m_vDir = _PositionTo - _PositionFrom;
 	}
@@ -134,14 +134,14 @@ public class DialogMoveFromTo : DialogInOut
 		{
 			SetPos(1f);
 			m_eState = EState.ACTIVE;
-			base.gameObject.SetActive(true);
+			gameObject.SetActive(true);
 			m_fTimer = _MoveTime;
 		}
 		else
 		{
 			SetPos(0f);
 			m_eState = EState.HIDE;
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			m_fTimer = 0f;
 		}
 	}
@@ -154,24 +154,24 @@ public class DialogMoveFromTo : DialogInOut
 	[ContextMenu("Save Vector From")]
 	public void SaveVectorFrom()
 	{
-		_PositionFrom = base.transform.position;
+		_PositionFrom = transform.position;
 	}
 
 	[ContextMenu("Set Vector From")]
 	public void SetVectorFrom()
 	{
-		base.transform.position = _PositionFrom;
+		transform.position = _PositionFrom;
 	}
 
 	[ContextMenu("Save Vector To")]
 	public void SaveVectorTo()
 	{
-		_PositionTo = base.transform.position;
+		_PositionTo = transform.position;
 	}
 
 	[ContextMenu("Set Vector To")]
 	public void SetVectorTo()
 	{
-		base.transform.position = _PositionTo;
+		transform.position = _PositionTo;
 	}
 }

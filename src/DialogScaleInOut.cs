@@ -35,7 +35,7 @@ public class DialogScaleInOut : DialogInOut
 		{
 			if (value)
 			{
-				base.gameObject.SetActive(true);
+				gameObject.SetActive(true);
 				if (m_eState == EState.HIDE_SCALE || m_eState == EState.SCALE_OUT)
 				{
 					m_eState = EState.SCALE_IN;
@@ -58,7 +58,7 @@ public class DialogScaleInOut : DialogInOut
 
 	private void Awake()
 	{
-		m_COTransform = base.transform;
+		m_COTransform = transform;
 		// Captured before SetVisible(false) can zero the scale; reading it afterwards would store
 		// zero.
 		m_vInitScale = m_COTransform.localScale;
@@ -128,14 +128,14 @@ public class DialogScaleInOut : DialogInOut
 		{
 			SetScale(1f);
 			m_eState = EState.ACTIVE;
-			base.gameObject.SetActive(true);
+			gameObject.SetActive(true);
 			m_fTimer = _FadeInOutTime;
 		}
 		else
 		{
 			SetScale(0f);
 			m_eState = EState.HIDE_SCALE;
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			m_fTimer = 0f;
 		}
 	}
@@ -146,9 +146,9 @@ public class DialogScaleInOut : DialogInOut
 	/// </summary>
 	public void UpdateInitScale()
 	{
-		m_vInitScale = base.transform.localScale;
+		m_vInitScale = transform.localScale;
 		print("Init Scale = " + m_vInitScale);
-		if ((bool)m_COTransform)
+		if (m_COTransform)
 		{
 			SetScale(m_fTimer / _FadeInOutTime);
 		}
