@@ -229,8 +229,6 @@ public class Container : MonoBehaviour {
 		case 1:
 			float timer = Time.realtimeSinceStartup - startTime;
 			float t = Mathf.Clamp01(timer / 2f);
-			// t2 is computed but not used.
-			float t2 = Mathf.Clamp01(timer / 1f);
 			transform.localPosition = Vector3.Lerp( ShowPos, HidePos, easing_function1(t) );
 			if (t == 1) {
 				transform.localPosition = HidePos;

@@ -28,14 +28,14 @@ public class IconGlue : MonoBehaviour
         }
 
         Vector3 Pos = transform.position;
-        Vector3 v1_1 = Outter.min;
-        v1_1.z = Pos.z;
-        v1_1.x += renderer.bounds.extents.x + (Outter.max.x - renderer.bounds.extents.x - (Outter.min.x + renderer.bounds.extents.x)) * ParentDelta.x;
-        v1_1.y += renderer.bounds.extents.y + (Outter.max.y - renderer.bounds.extents.y - (Outter.min.y + renderer.bounds.extents.y)) * (1.0f - ParentDelta.y);
-        v1_1.x += renderer.bounds.size.x * LocalDelta.x;
-        v1_1.y += renderer.bounds.size.y * LocalDelta.y;
+        Vector3 NewPos = Outter.min;
+        NewPos.z = Pos.z;
+        NewPos.x += renderer.bounds.extents.x + (Outter.max.x - renderer.bounds.extents.x - (Outter.min.x + renderer.bounds.extents.x)) * ParentDelta.x;
+        NewPos.y += renderer.bounds.extents.y + (Outter.max.y - renderer.bounds.extents.y - (Outter.min.y + renderer.bounds.extents.y)) * (1.0f - ParentDelta.y);
+        NewPos.x += renderer.bounds.size.x * LocalDelta.x;
+        NewPos.y += renderer.bounds.size.y * LocalDelta.y;
 
-        transform.position = v1_1;
+        transform.position = NewPos;
 
         if (button) {
             Vector3 direction = button.end - button.start;

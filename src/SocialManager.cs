@@ -358,11 +358,11 @@ public class SocialManager : MonoBehaviour
 			int nHeight = Screen.height;
 			
 			// scale to height = 1024 (for speed)
-			const int nHight = 1024;
-			if (nHeight > nHight)
+			const int nMaxHeight = 1024;
+			if (nHeight > nMaxHeight)
 			{
-				nWidth = nWidth * nHight / nHeight;
-				nHeight = nHight;
+				nWidth = nWidth * nMaxHeight / nHeight;
+				nHeight = nMaxHeight;
 			} 
 
 		Texture2D screenshot = new Texture2D( nWidth, nHeight, TextureFormat.ARGB32, false);	
